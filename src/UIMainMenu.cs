@@ -33,7 +33,7 @@ public class UIMainMenu : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if(GameState.state == GameState.STATE.Over)
+        if(GameState.state == GameState.State.Over)
             return;
 
         if(btPlay.isClick)

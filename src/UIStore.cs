@@ -175,8 +175,8 @@ public class UIStore : MonoBehaviour
     
     void Update()
     {    
-		// All shop input is ignored while the game is in StateReady.
-		if(GameState.state == GameState.StateReady)
+		// All shop input is ignored while the game is in its ready phase (Prepare).
+		if(GameState.state == GameState.State.Prepare)
         {
 			return;
 		}
