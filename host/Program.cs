@@ -179,7 +179,7 @@ static class Program
 			MyButton b = g.GetComponent<MyButton>();
 			string tex = x.texture == null ? "" : x.texture.name;
 			if (b != null)
-				o.Add("button: " + name(g) + (tex != g.name ? " [" + tex + "]" : "") + (b.state == ButtonState.Disable ? " (disabled)" : ""));
+				o.Add("button: " + name(g) + (tex != name(g) ? " [" + tex + "]" : "") + (b.state == ButtonState.Disable ? " (disabled)" : ""));
 			else if (isDigit(g))
 			{
 				Transform row = g.transform.parent;
@@ -193,7 +193,7 @@ static class Program
 				o.Add("digits: " + name(row.gameObject) + " " + digits);
 			}
 			else if (x.texture != null && onScreen(g.transform.position))
-				o.Add("image: " + name(g) + (tex != g.name ? " [" + tex + "]" : ""));
+				o.Add("image: " + name(g) + (tex != name(g) ? " [" + tex + "]" : ""));
 		}
 		foreach (string s in Player.guiDrawn)
 			o.Add("gui: " + s);
@@ -216,27 +216,21 @@ static class Program
 	{
 		Car car = CarController.instance.currentCar;
 		Vector3 p = car.transform.position;
-		o.Add("car: lane " + Lane.inLane(p.x) + " speed " + round(CarController.carSpeed) + " lives " + car.blood + " x " + p.x.ToString("0.0", CultureInfo.InvariantCulture) + " z " + round(p.z));
+		o.Add("car: lane " + Lane.inLane(p.x) + " speed " + round(CarController.carSpeed) + " lives " + car.blood
+			+ " x " + p.x.ToString("0.0", CultureInfo.InvariantCulture) + " z " + round(p.z));
 		string props = "";
 		foreach (GameProp.Type type in Enum.GetValues(typeof(GameProp.Type)))
-			if (GameProp.instance && GameProp.instance.isPropUsing(type))
+			if (GameProp.instance.isPropUsing(type))
 				props += " " + type;
 		if (props != "")
 			o.Add("props:" + props);
 		o.Add("road: level " + RoadController.countLevel + " distance " + round(RoadController.distance) + (RoadController.isInTunnel ? " tunnel" : ""));
-		}
-		if (AiController.instance)
 		foreach (Ai ai in AiController.instance.createdAis)
 			o.Add("traffic: " + name(ai.gameObject) + " lane " + ai.laneType + " z " + round(ai.transform.position.z));
 		RoadController road = RoadController.instance;
-		if (road)
-		{
 		Transform golds = road.goldCreater.transform;
 		for (int i = 0; i < golds.childCount; i++)
-		{
-			Vector3 p = golds.GetChild(i).position;
-			o.Add("coin: z " + round(p.z) + " lane " + Lane.inLane(p.x));
-		}
+			o.Add("coin: z " + round(golds.GetChild(i).position.z) + " lane " + Lane.inLane(golds.GetChild(i).position.x));
 		if (road.magnet.gameObject.active)
 			o.Add("magnet: lane " + Lane.inLane(road.magnet.transform.position.x) + " z " + round(road.magnet.transform.position.z));
 		foreach (RoadEx ex in road.roadexList)
@@ -244,6 +238,5 @@ static class Program
 				o.Add("roadex: " + ex.roadex_Type + " lane " + ex.laneType + " z " + round(ex.transform.position.z) + " length " + round(ex.length));
 		if (road.fog.gameObject.active)
 			o.Add("fog: alpha " + road.fog.guiTexture.color.a.ToString("0.00", CultureInfo.InvariantCulture));
-		}
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -8,8 +7,8 @@ using UnityEngine;
 /// </summary>
 static class Scene
 {
-	public const int layerCar = 8, layerAI = 9;
-	public static readonly string[] carNames = { "Tiny Bee", "Blue Bird", "Snow White", "Rose Flame", "Silver Star", "Hot Sand", "Dark Knight" };
+	const int layerCar = 8, layerAI = 9;
+	static readonly string[] carNames = { "Tiny Bee", "Blue Bird", "Snow White", "Rose Flame", "Silver Star", "Hot Sand", "Dark Knight" };
 	// The store's stats of each car (UIStore): lives, acceleration, deceleration, steering.
 	static readonly int[] lifes = { 1, 1, 1, 2, 2, 3, 3 }, accelerations = { 1, 2, 2, 2, 3, 2, 2 },
 		decelerations = { 1, 1, 2, 3, 2, 2, 3 }, steerings = { 1, 1, 2, 2, 3, 2, 2 };
@@ -27,11 +26,9 @@ static class Scene
 
 		// Created first, so its Awake (GameData.init) runs before the others read the saved data.
 		GameController game = obj("GameController", null).AddComponent<GameController>();
-		GameProp prop = obj("GameProp", null).AddComponent<GameProp>();
-		game.gameProp = prop;
+		obj("GameProp", null).AddComponent<GameProp>();
 
 		GameObject mainCamera = obj("Main Camera", null, 0, 3, -12);
-		mainCamera.tag = "MainCamera";
 		mainCamera.AddComponent<Camera>();
 		mainCamera.AddComponent<BW_Info_Screen_Path>();
 
@@ -177,7 +174,7 @@ static class Scene
 			go.layer = layerCar;
 			mesh(go, 1.8f, 1.2f, 4f);
 			box(go, 1.8f, 1.2f, 4f, null);
-			go.AddComponent<Rigidbody>().useGravity = false;
+			go.AddComponent<Rigidbody>();
 			Car car = go.AddComponent<Car>();
 			car.blood = lifes[i];
 			car.acceleration = 0.25f + 0.25f * accelerations[i];
@@ -186,7 +183,7 @@ static class Scene
 
 			GameObject blow = obj("Blow", go, 0, 0.3f, -2.2f);
 			car.blow = blow.AddComponent<Blow>();
-			mesh(obj("Flame", blow), 0.4f, 0.4f, 0.8f).gameObject.AddComponent<MuzzleFlash>();
+			obj("Flame", blow).AddComponent<MuzzleFlash>();
 			car.protect = obj("Protect", go);
 			mesh(car.protect, 2.4f, 1.8f, 4.6f);
 			car.protect.AddComponent<CarFire>().textures = textures("Protect", 4);
@@ -220,7 +217,7 @@ static class Scene
 			go.layer = layerAI;
 			mesh(go, w, h, l);
 			box(go, w, h, l, "AI");
-			go.AddComponent<Rigidbody>().useGravity = false;
+			go.AddComponent<Rigidbody>();
 			Ai ai = go.AddComponent<Ai>();
 			ai.type = type;
 			ai.aiStyle = i;
@@ -265,7 +262,6 @@ static class Scene
 		Tunnel tunnel = tunnelObject.AddComponent<Tunnel>();
 		road(tunnel, tunnelObject);
 		tunnel.tunnelDoor = obj("TunnelBack", tunnelObject);
-		mesh(tunnel.tunnelDoor, 16, 8, 1);
 		tunnel.tunneFrontlObjects = obj("TunnelFronts", tunnelObject);
 		roadCtrl.tunnelObject = tunnelObject;
 
@@ -277,7 +273,6 @@ static class Scene
 			Road r = i == 1 ? go.AddComponent<Bridge>() : go.AddComponent<Road>();
 			road(r, go);
 			r.tunnelDoor = obj("TunnelFront" + i, tunnel.tunneFrontlObjects);
-			mesh(r.tunnelDoor, 16, 8, 1);
 			if (i == 1)
 			{
 				Bridge bridge = (Bridge)r;
@@ -303,14 +298,11 @@ static class Scene
 		fog.SetActiveRecursively(false);
 
 		GameObject magnet = obj("Magnet", root);
-		mesh(magnet, 1.5f, 1.5f, 1.5f);
 		roadCtrl.magnet = magnet.AddComponent<Magnet>();
 		magnet.SetActiveRecursively(false);
 
 		roadCtrl.goldCreater = obj("Golds", root).AddComponent<GoldCreater>();
-		GameObject coin = obj("Coin", null);
-		mesh(coin, 1, 1, 0.2f);
-		roadCtrl.goldCreater.goldPrefab = template(coin);
+		roadCtrl.goldCreater.goldPrefab = template(obj("Coin", null));
 	}
 
 	/// <summary>Four parts of 28 (Road's default part length), each with a road-side collider on both sides.</summary>
@@ -332,7 +324,6 @@ static class Scene
 
 	static RoadEx speedZone(GameObject go, RoadEx.RoadEx_Type type, CarController carCtrl)
 	{
-		mesh(go, 4, 0.05f, 60);
 		SpeedRoad s = go.AddComponent<SpeedRoad>();
 		s.roadex_Type = type;
 		s.carCtrl = carCtrl;
@@ -359,13 +350,11 @@ static class Scene
 			float x = i == 0 ? -1.9f : 1.9f;
 			GameObject block = obj("Block_" + sides[i], go);
 			GameObject front = obj("Front", block, x, 0, -6.5f);
-			mesh(front, 3.6f, 2, 13);
 			box(front, 3.6f, 2, 13, "RoadBlock");
 			GameObject sidesObject = obj("Sides", block, x);
 			GameObject sideCollider = obj("SideCollider", sidesObject);
 			box(sideCollider, 3.6f, 2, 1, "RoadBlock");
 			GameObject boxTemplate = obj("Box_" + sides[i], null);
-			mesh(boxTemplate, 3, 2, 3);
 			b.blockList[i] = block;
 			b.blockFrontList[i] = front;
 			b.blockSidesList[i] = sidesObject;
@@ -405,6 +394,7 @@ static class Scene
 	static GameObject tutorialStep(GameObject parent, string name, string clipName)
 	{
 		GUITexture g = image(parent, name, Screen.width / 2, 0.6f * Screen.height, 256, 128);
+		g.texture.name = parent.name + ":" + name;
 		anim(g.gameObject, clip(clipName + "_Enter", 1f), clip(clipName + "_Exit", 1f));
 		return g.gameObject;
 	}

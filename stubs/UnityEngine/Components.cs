@@ -37,7 +37,6 @@ namespace UnityEngine
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public float nearClipPlane = 0.3f, fieldOfView = 60f;
 		public Color backgroundColor;
-		public float pixelWidth { get { return rect.width * Screen.width; } }
 		public float pixelHeight { get { return rect.height * Screen.height; } }
 		public Vector3 ViewportToScreenPoint(Vector3 p) { return new Vector3((rect.x + p.x * rect.width) * Screen.width, (rect.y + p.y * rect.height) * Screen.height, p.z); }
 	}
@@ -45,7 +44,7 @@ namespace UnityEngine
 	public sealed class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public bool loop, mute;
+		public bool loop;
 		public float volume = 1f;
 		bool playing, paused;
 		double end;

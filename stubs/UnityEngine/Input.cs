@@ -5,7 +5,7 @@ namespace UnityEngine
 {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-	public enum KeyCode { None = 0, Escape = 27, A = 97, D = 100, S = 115, W = 119, Menu = 319 }
+	public enum KeyCode { None = 0, Escape = 27, A = 97, S = 115, W = 119 }
 
 	public struct Touch
 	{

@@ -84,6 +84,7 @@ namespace UnityEngine
 			foreach (Component c in comps) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
 			return null;
 		}
+		public T[] GetComponents<T>() where T : Component { return comps.FindAll(c => c is T && !c.destroyed).ConvertAll(c => (T)c).ToArray(); }
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
 		{
@@ -92,15 +93,6 @@ namespace UnityEngine
 			comps.Add(c);
 			Player.Added(c);
 			return c;
-		}
-
-		public void SendMessage(string methodName) { SendMessage(methodName, null); }
-		public void SendMessage(string methodName, object value)
-		{
-			bool found = false;
-			foreach (Component c in comps.ToArray())
-				if (c is MonoBehaviour && !c.destroyed) found |= Player.Call((MonoBehaviour)c, methodName, value, true);
-			if (!found) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
@@ -116,7 +108,6 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; internal set; }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public Transform transform { get { return gameObject.transform; } }
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public Animation animation { get { return gameObject.animation; } }
@@ -127,7 +118,6 @@ namespace UnityEngine
 		public GUITexture guiTexture { get { return gameObject.guiTexture; } }
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-		public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
 		/// <summary>After MemberwiseClone in Instantiate: deep-copy the state a copy must not share.</summary>
 		internal virtual void CopyFixup(Func<Object, Object> map) { }
 	}
@@ -149,7 +139,6 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public Coroutine StartCoroutine(IEnumerator routine) { return Player.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
@@ -157,11 +146,8 @@ namespace UnityEngine
 			return e == null ? null : Player.StartCoroutine(this, e, methodName);
 		}
 		public void StopCoroutine(string methodName) { Player.StopCoroutines(this, methodName); }
-		public void StopAllCoroutines() { Player.StopCoroutines(this, null); }
 		public void Invoke(string methodName, float time) { Player.Invoke(this, methodName, time); }
 		public bool IsInvoking(string methodName) { return Player.IsInvoking(this, methodName); }
-		public void CancelInvoke() { Player.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { Player.CancelInvoke(this, methodName); }
 	}
 
 	public sealed class Transform : Component
@@ -192,7 +178,6 @@ namespace UnityEngine
 		static float div(float a, float b) { return b == 0 ? 0 : a / b; }
 
 		public Vector3 localPosition { get { return lp; } set { lp = value; } }
-		public Quaternion localRotation { get { return lr; } set { lr = value; } }
 		public Vector3 localScale { get { return ls; } set { ls = value; } }
 		public Vector3 lossyScale { get { return _parent == null ? ls : Vector3.Scale(_parent.lossyScale, ls); } }
 		public Vector3 position
@@ -211,7 +196,6 @@ namespace UnityEngine
 			set { lr = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
 		}
 		public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+	public enum ForceMode { VelocityChange = 2 }
 
 	public class Collider : Component
 	{
@@ -29,7 +29,7 @@ namespace UnityEngine
 	public sealed class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
-		public bool useGravity = true, isKinematic;
+		public bool useGravity = true;
 		/// <summary>Only the velocity changes (no forces are integrated): a push away from the blast, weaker with distance.</summary>
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
 		{
@@ -39,10 +39,7 @@ namespace UnityEngine
 		}
 	}
 
-	public struct ContactPoint
-	{
-		public Vector3 point, normal;
-	}
+	public struct ContactPoint { }
 
 	public sealed class Collision
 	{
@@ -50,7 +47,6 @@ namespace UnityEngine
 		public ContactPoint[] contacts;
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return Physics.body(collider); } }
 	}
 
 	public static class LayerMask
@@ -122,10 +118,7 @@ namespace UnityEngine
 			if (self.destroyed || other.destroyed || !self.gameObject.activeInHierarchy) return;
 			Collision c = new Collision();
 			c.collider = other;
-			ContactPoint p = new ContactPoint();
-			p.point = (self.bounds.center + other.bounds.center) * 0.5f;
-			p.normal = (self.bounds.center - other.bounds.center).normalized;
-			c.contacts = new ContactPoint[] { p };
+			c.contacts = new ContactPoint[1];
 			List<GameObject> targets = new List<GameObject> { self.gameObject };
 			Rigidbody r = body(self);
 			if (r != null && r.gameObject != self.gameObject) targets.Add(r.gameObject);
@@ -133,7 +126,7 @@ namespace UnityEngine
 				foreach (Component k in g.comps.ToArray())
 				{
 					MonoBehaviour b = k as MonoBehaviour;
-					if (b != null && b.enabled && b.awoken && !b.destroyed) Player.Call(b, "OnCollisionEnter", c, true);
+					if (b != null && b.enabled && b.awoken && !b.destroyed) Player.Call(b, "OnCollisionEnter", c);
 				}
 		}
 	}

@@ -6,15 +6,17 @@
 //   Input.SetTouches(params Touch[]), SetAcceleration(Vector3), PressKey(KeyCode). A touch set as Began is
 //     Stationary on the frames after it, and an Ended/Canceled touch is gone the frame after, until set again.
 //   new Touch(fingerId, position, phase): deltaPosition is worked out from the previous frame's touch of the finger.
-//   new AnimationClip(name, length), clip.AddEvent(new AnimationEvent { time, functionName, floatParameter, ... }),
-//     clip.SetCurve(relativePath, typeof(Component), "fieldName", AnimationCurve.Linear(t0, v0, t1, v1)).
-//     Setting animation.clip also adds a state named after the clip; AddClip(clip, name) adds more.
+//   new AnimationClip(name, length), clip.AddEvent(new AnimationEvent { time, functionName }) (the function is
+//     called on the animated object's scripts), clip.SetCurve(relativePath, typeof(Script), "floatField",
+//     AnimationCurve.Linear(t0, v0, t1, v1)). Setting animation.clip also adds a state named after the clip;
+//     AddClip(clip, name) adds more. A state plays once, then stops and rewinds.
 //   Renderer.size: the placeholder mesh's size (default 1,1,1); renderer.bounds = position, size * lossyScale.
-//   BoxCollider.center/size (default 0 / 1,1,1); collider.bounds likewise. Texture(name, width, height).
+//   BoxCollider.center/size (default 0 / 1,1,1); collider.bounds likewise. new Texture(name, width, height),
+//     new Font(name), new Mesh(name).
 //   GUITexture screen rect: transform.position x,y * screen size - localScale * screen size / 2 + pixelInset,
 //     width/height localScale * screen size + pixelInset size (so a GUITexture wants localScale 0,0,z to be
 //     placed by its pixelInset alone).
-//   Camera.pixelWidth/pixelHeight: its rect times the screen (800x480).
+//   Camera.pixelHeight: its rect times the screen (800x480).
 //   IABAndroidManager.testAnswerPaid (tests only).
 using System;
 using System.Collections;
@@ -131,7 +133,7 @@ namespace UnityEngine
 		{
 			foreach (bool b in new bool[] { true, false })
 				foreach (MonoBehaviour m in Behaviours())
-					if (live(m)) { Call(m, "OnApplicationPause", b, true); Call(m, "OnApplicationFocus", !b, true); }
+					if (live(m)) { Call(m, "OnApplicationPause", b); Call(m, "OnApplicationFocus", !b); }
 		}
 
 		// ---- objects ----
@@ -338,7 +340,7 @@ namespace UnityEngine
 				result = l;
 				return true;
 			}
-			if (!type.IsDefined(typeof(SerializableAttribute), false) || typeof(Delegate).IsAssignableFrom(type) || type.Namespace == "System.Collections") return false;
+			if (!type.IsDefined(typeof(SerializableAttribute), false) || (type.Namespace ?? "").StartsWith("System")) return false;
 			object o = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(v.GetType());
 			foreach (FieldInfo f in v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 			{
@@ -353,7 +355,7 @@ namespace UnityEngine
 
 		static Dictionary<Type, Dictionary<string, MethodInfo>> methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 
-		internal static MethodInfo Method(Type type, string name)
+		static MethodInfo Method(Type type, string name)
 		{
 			Dictionary<string, MethodInfo> d;
 			if (!methods.TryGetValue(type, out d)) methods[type] = d = new Dictionary<string, MethodInfo>();
@@ -365,14 +367,10 @@ namespace UnityEngine
 			return d[name] = m;
 		}
 
-		internal static bool Call(MonoBehaviour b, string name) { return Call(b, name, null, false); }
-
-		internal static bool Call(MonoBehaviour b, string name, object arg, bool withArg)
+		internal static void Call(MonoBehaviour b, string name, object arg = null)
 		{
 			MethodInfo m = Method(b.GetType(), name);
-			if (m == null) return false;
-			Invoke(b, m, arg);
-			return true;
+			if (m != null) Invoke(b, m, arg);
 		}
 
 		internal static object CallReturn(MonoBehaviour b, string name, object arg)
