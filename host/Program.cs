@@ -12,9 +12,6 @@ static class Program
 	// A point no button covers (between grid cells): where "hold" puts its finger.
 	static readonly Vector2 holdPoint = new Vector2(400, 240);
 	static Vector2 finger = holdPoint;
-	// The stand-in has no GetComponents: AudioController's sources share one object.
-	static readonly System.Reflection.FieldInfo components = typeof(GameObject).GetField("comps",
-		System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 
 	static void Main()
 	{
@@ -202,9 +199,9 @@ static class Program
 		if (GameState.state != GameState.State.UI && GameState.state != GameState.State.Null && CarController.instance)
 			showRun(o);
 		foreach (GameObject g in scene)
-			foreach (object c in (System.Collections.IList)components.GetValue(g))
-				if (c is AudioSource && ((AudioSource)c).isPlaying)
-					o.Add("sound: " + ((AudioSource)c).clip.name);
+			foreach (AudioSource a in g.GetComponents<AudioSource>())
+				if (a.isPlaying)
+					o.Add("sound: " + a.clip.name);
 
 		Console.WriteLine("--- show");
 		foreach (string s in o)
