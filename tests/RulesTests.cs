@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Rules the jobs rest on, run in this process on the game's own classes (the props, the
+/// statistics and achievements they feed, the road order). One class: its tests run one at a time.
+/// </summary>
+public class RulesTests
+{
+    public RulesTests()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "race-rules-" + Guid.NewGuid().ToString("N")));
+    }
+
+    [Fact]
+    public void getRandomNumsGivesEachRoadOnceInRandomOrder()
+    {
+        UnityEngine.Random.seed = 7;
+        int[][] orders = Enumerable.Range(0, 20).Select(i => MathUtil.getRandomNums(0, 5, 5)).ToArray();
+        foreach (int[] order in orders)
+            Assert.Equal(new[] { 0, 1, 2, 3, 4 }, order.OrderBy(n => n));
+        Assert.True(orders.Select(o => string.Join(",", o)).Distinct().Count() > 1);
+        int[] some = MathUtil.getRandomNums(2, 9, 3);
+        Assert.Equal(3, some.Distinct().Count());
+        Assert.All(some, n => Assert.InRange(n, 2, 8));
+    }
+
+    [Fact]
+    public void usingAShieldCountsTowardSafetyFirstAndEarnsItOnTheTenthUse()
+    {
+        GameProp prop = new GameObject("GameProp").AddComponent<GameProp>();
+        GameData.statistics[(int)STATISTICS_TYPE.USE_SHIELD] = 0;
+        GameData.achivements[(int)ACHIVMENT_TYPE.SafetyFirst] = false;
+        GameData.ownedItems = new int[GameData.ITEM_TYPE_COUNT];
+        prop.init();
+        prop.buyProp(GameProp.Type.Hide, 10);
+        for (int i = 1; i <= 9; i++)
+            prop.useProp(GameProp.Type.Hide);
+        Assert.Equal(" (9/10)", AchievementsSystem.getAchievementProgress(ACHIVMENT_TYPE.SafetyFirst));
+        Assert.False(GameData.achivements[(int)ACHIVMENT_TYPE.SafetyFirst]);
+        prop.useProp(GameProp.Type.Hide);
+        Assert.True(GameData.achivements[(int)ACHIVMENT_TYPE.SafetyFirst]);
+        Assert.Equal(0, prop.getPropAmounts(GameProp.Type.Hide));
+        // None left: the use is refused and counts nothing.
+        prop.useProp(GameProp.Type.Hide);
+        Assert.Equal(10, (int)GameData.statistics[(int)STATISTICS_TYPE.USE_SHIELD]);
+    }
+}
