@@ -702,6 +702,7 @@ public class UIStore : MonoBehaviour
 			btBack.setState(ButtonState.Disable);
 			btItems.setState(ButtonState.Disable);
 			btCars_Select.setState(ButtonState.Disable);
+			btCars_Play.setState(ButtonState.Disable);
 			btMoreCoins.setState(ButtonState.Disable);
 			btLastCar.setState(ButtonState.Disable);
 			btNextCar.setState(ButtonState.Disable);
@@ -721,6 +722,7 @@ public class UIStore : MonoBehaviour
 			btBack.setState(ButtonState.Normal);
 			btItems.setState(ButtonState.Normal);
 			btCars_Select.setState(ButtonState.Normal);
+			btCars_Play.setState(ButtonState.Normal);
 			btMoreCoins.setState(ButtonState.Normal);
 			btLastCar.setState(ButtonState.Normal);
 			btNextCar.setState(ButtonState.Normal);
