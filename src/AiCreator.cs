@@ -117,6 +117,10 @@ public class AiCreator
         aiRunFlag = 0;
         lastAiSpeed = 0;
         diffcultyIndex = 0;
+        // The lane limit is static and outlives a scene load, where RoadEx.hide on the new scene's
+        // extras does nothing: a zone or block still out when the last run ended must not limit this one.
+        limitLane = -1;
+        isTwoLanes = false;
     }
 
     //call this method in update frequency

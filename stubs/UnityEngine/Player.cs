@@ -210,6 +210,8 @@ namespace UnityEngine
 		{
 			foreach (Component c in g.comps.ToArray())
 			{
+				// As in Unity, a deactivated object's animations stop.
+				if (c is Animation) ((Animation)c).Stop();
 				MonoBehaviour b = c as MonoBehaviour;
 				if (b == null) continue;
 				StopCoroutines(b, null);
