@@ -181,7 +181,7 @@ public class Car : MonoBehaviour
 
 		void LateUpdate ()
 		{
-				if (GameState.state == GameState.State.Pause)
+				if (GameState.state == GameState.State.Pause || GameState.state == GameState.State.UI)
 						return;
 	
 				// Applied after every setCarState call of the frame, so the highest-priority

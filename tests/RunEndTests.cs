@@ -49,6 +49,8 @@ public class RunEndTests
         Assert.Contains("state: UI\n", menu);
         Assert.Contains("button: btPlay\n", menu);
         Assert.DoesNotContain("btPause", menu);
+        // The car's last speed change is not applied behind the menu: no engine sound there.
+        Assert.DoesNotContain("sound: Car_", menu);
     }
 
     [Fact]
