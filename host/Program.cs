@@ -1,3 +1,4 @@
+// The host: plays Unity's part for the game (a stand-in for the Unity player): the command loop on standard input.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,3 +1,4 @@
+// The host: the scene of level 2 built in code (a stand-in for the Unity scene file), blank placeholder art.
 using UnityEngine;
 
 /// <summary>
