@@ -22,7 +22,7 @@ static class Program
 		while (!Player.quit && (line = Console.ReadLine()) != null)
 		{
 			string[] a = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-			if (a.Length == 0 || a[0].StartsWith("#"))
+			if (a.Length == 0)
 				continue;
 			try
 			{

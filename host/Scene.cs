@@ -53,11 +53,6 @@ static class Scene
 		return go;
 	}
 
-	static GameObject template(GameObject go)
-	{
-		return Player.Template(go);
-	}
-
 	static MeshRenderer mesh(GameObject go, float w, float h, float l)
 	{
 		MeshRenderer r = go.AddComponent<MeshRenderer>();
@@ -193,7 +188,7 @@ static class Scene
 			recover.SetCurve("", typeof(Car), "carRecoverOffset", AnimationCurve.Linear(0, -11, 1, 0));
 			anim(go, clip("carRush", 0.5f), recover, clip("carHide", 0.5f), clip("carAppear", 0.5f, "onAppearEnd"),
 				clip("carGodTime", 3f, "onGodTimeExit"));
-			carCtrl.carTemplateList[i] = template(go);
+			carCtrl.carTemplateList[i] = Player.Template(go);
 		}
 		return carCtrl;
 	}
@@ -226,7 +221,7 @@ static class Scene
 			mesh(obj("tailLight_L", go, -w / 3, 0.3f, -l / 2), 0.3f, 0.2f, 0.1f).enabled = false;
 			mesh(obj("tailLight_R", go, w / 3, 0.3f, -l / 2), 0.3f, 0.2f, 0.1f).enabled = false;
 			anim(go, steer("aiMoveLeft", -4.2f), steer("aiMoveRight", 4.2f));
-			aiCtrl.templateAis[i] = template(go);
+			aiCtrl.templateAis[i] = Player.Template(go);
 		}
 
 		// The "+10" of a passed car, at the screen x of its lane (AiController pools them by x).
@@ -237,7 +232,7 @@ static class Scene
 			GUIText t = text(null, "PassCarBonus" + i, "+10");
 			t.transform.position = new Vector3(xs[i], 0.45f, 0);
 			anim(t.gameObject, clip("PassCarBonus", 1f));
-			aiCtrl.passCarBonusTemplate[i] = template(t.gameObject);
+			aiCtrl.passCarBonusTemplate[i] = Player.Template(t.gameObject);
 		}
 		return aiCtrl;
 	}
@@ -303,7 +298,7 @@ static class Scene
 		magnet.SetActiveRecursively(false);
 
 		roadCtrl.goldCreater = obj("Golds", root).AddComponent<GoldCreater>();
-		roadCtrl.goldCreater.goldPrefab = template(obj("Coin", null));
+		roadCtrl.goldCreater.goldPrefab = Player.Template(obj("Coin", null));
 	}
 
 	/// <summary>Four parts of 28 (Road's default part length), each with a road-side collider on both sides.</summary>
@@ -360,7 +355,7 @@ static class Scene
 			b.blockFrontList[i] = front;
 			b.blockSidesList[i] = sidesObject;
 			b.sideColliderList[i] = sideCollider;
-			b.boxTemlateList[i] = template(boxTemplate);
+			b.boxTemlateList[i] = Player.Template(boxTemplate);
 		}
 		b.warningObject_L = warning("Warning_L", 0.2f);
 		b.warningObject_R = warning("Warning_R", 0.8f);
@@ -371,14 +366,14 @@ static class Scene
 	{
 		GUITexture g = image(null, name, x * Screen.width, 0.7f * Screen.height, 96, 96);
 		anim(g.gameObject, clip(name, 2f));
-		return template(g.gameObject);
+		return Player.Template(g.gameObject);
 	}
 
 	static GameObject fogHint(string name)
 	{
 		GUITexture g = image(null, name, 0.8f * Screen.width, 0.3f * Screen.height, 128, 128);
 		anim(g.gameObject, clip("UseDriveFogHint_Show", 1f), clip("UseDriveFogHint_Light", 1f), clip("UseDriveFogHint_Hide", 0.5f));
-		return template(g.gameObject);
+		return Player.Template(g.gameObject);
 	}
 
 	static GameObject tutorial(string name)
@@ -389,7 +384,7 @@ static class Scene
 		t.tutorial_2_tap = tutorialStep(go, "tutorial_2_tap", "Tutorial_2_Tap");
 		t.tutorial_3_score = tutorialStep(go, "tutorial_3_score", "Tutorial_3_Score");
 		t.tutorial_4_item = tutorialStep(go, "tutorial_4_item", "Tutorial_4_Item");
-		return template(go);
+		return Player.Template(go);
 	}
 
 	static GameObject tutorialStep(GameObject parent, string name, string clipName)
@@ -620,7 +615,7 @@ static class Scene
 			t.AddComponent<GUIText>();
 			t.AddComponent<FontSelect>().fonts = fonts;
 		}
-		a.itemTemplate = template(row.gameObject);
+		a.itemTemplate = Player.Template(row.gameObject);
 		return a;
 	}
 

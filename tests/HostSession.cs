@@ -4,9 +4,11 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
 
 /// <summary>
-/// The host run as a player runs it (README: dotnet Host.dll, commands on stdin), in its own process
+/// The host run as a player runs it (commands on stdin; started here as dotnet Host.dll), in its own process
 /// with a data folder of its own. Either all commands at once (run), or one at a time (send/show).
 /// </summary>
 public class HostSession : IDisposable
@@ -105,6 +107,23 @@ public class HostSession : IDisposable
     public static string[] shows(string output)
     {
         return output.Split("--- show\n").Skip(1).Select(s => s.Split("\n---")[0]).ToArray();
+    }
+
+    /// <summary>From the main menu to a run: the store for play, Play, the count-in.</summary>
+    public static readonly string[] toRun = { "wait 6", "tap btPlay", "wait 2", "tap btPlay_Select_Buy", "wait 3" };
+
+    /// <summary>The number after the text, e.g. number(block, "digits: Score") gives 1106 for "digits: Score 1,106".</summary>
+    public static int number(string block, string text)
+    {
+        Match m = Regex.Match(block, Regex.Escape(text) + " ([0-9,]+)");
+        Assert.True(m.Success, "no '" + text + " N' in:\n" + block);
+        return int.Parse(m.Groups[1].Value.Replace(",", ""));
+    }
+
+    /// <summary>The HUD's score.</summary>
+    public static int score(string block)
+    {
+        return number(block, "digits: Score");
     }
 
     /// <summary>The value after "prefix " on the first line that starts with it, e.g. value(block, "text: numScore").</summary>

@@ -13,7 +13,7 @@ public class RoadTests
     {
         var s = new HostSession("first_in_game=0");
         s.send("seed 6");
-        s.send(toRun);
+        s.send(HostSession.toRun);
         string start = s.show();
         s.send("hold", "wait 2.5");
         string held = s.show();
@@ -27,7 +27,7 @@ public class RoadTests
         Assert.Equal(45, speed(start));
         Assert.Equal(70, speed(held));
         Assert.Equal("70", HostSession.value(held, "text: speedText"));
-        Assert.True(int.Parse(HostSession.value(held, "digits: Score")) > 0);
+        Assert.True(HostSession.score(held) > 0);
         Assert.Contains("traffic: ", held);
         Assert.Equal(45, speed(lifted));
         Assert.Contains("state: Play", steered);
@@ -41,7 +41,7 @@ public class RoadTests
         string[] saved = new[] { "first_in_game=0", "gold_amounts=1000", "item_1=1" }
             .Concat(Enumerable.Range(0, 40).Select(i => "achivments_" + i + "=1")).ToArray();
         var first = new HostSession(saved);
-        string[] shows = HostSession.shows(first.run(new[] { "seed 1" }.Concat(toRun).Concat(new[] {
+        string[] shows = HostSession.shows(first.run(new[] { "seed 1" }.Concat(HostSession.toRun).Concat(new[] {
             "tap btShield", "hold", "wait 5.5", "show", "wait 2", "show", "tilt 0.6", "wait 4", "show" }).ToArray()));
         // Seed 1: a row crosses the car's lane 1; the shielded car drives through it, then into the road side.
         Assert.Contains(1, coinLanes(shows[0]));
@@ -58,7 +58,7 @@ public class RoadTests
     {
         var s = new HostSession("first_in_game=0", "item_1=1");
         s.send("seed 4");
-        s.send(toRun);
+        s.send(HostSession.toRun);
         s.send("tap btShield", "hold");
         string before = null, during = null;
         for (int i = 0; i < 60 && during == null; i++)
@@ -88,7 +88,7 @@ public class RoadTests
     {
         var s = new HostSession("first_in_game=0", "item_1=9");
         s.send("seed 4");
-        s.send(toRun);
+        s.send(HostSession.toRun);
         string b = "", shielded = "";
         for (int i = 0; i < 400 && !Regex.IsMatch(b, @"roadex: RoadBlock lane \d z \d\d? "); i++)
         {
@@ -115,7 +115,7 @@ public class RoadTests
     public void aSpeedZoneOutWhenARunEndsKeepsNoLaneFreeOfTrafficInTheNext()
     {
         var cmds = new List<string> { "seed 3" };
-        cmds.AddRange(toRun);
+        cmds.AddRange(HostSession.toRun);
         // Seed 3: a zone comes out at 9 s; the car leaves the road into the side, the game is over.
         cmds.AddRange(new[] { "tap btShield", "hold", "wait 9", "show", "tilt 0.6", "wait 4", "tilt 0", "show",
             "tap btMainMenu", "wait 3", "tap btPlay", "wait 2", "tap btPlay_Select_Buy", "wait 3", "tap btShield", "hold" });
@@ -131,8 +131,6 @@ public class RoadTests
     }
 
     // ---- helpers ----
-
-    internal static readonly string[] toRun = { "wait 6", "tap btPlay", "wait 2", "tap btPlay_Select_Buy", "wait 3" };
 
     internal static int speed(string block)
     {
@@ -186,7 +184,7 @@ public class LongRunTests : IClassFixture<LongRunTests.Run>
         {
             var s = new HostSession("first_in_game=0", "item_1=20", "item_0=1");
             s.send("seed 29");
-            s.send(RoadTests.toRun);
+            s.send(HostSession.toRun);
             float t = 0, shieldEnds = 0;
             string b = "";
             while (t < 150 && RoadTests.level(b) < 5)

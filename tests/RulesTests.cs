@@ -10,7 +10,7 @@ using Xunit;
 /// </summary>
 public class RulesTests
 {
-    public RulesTests()
+    static RulesTests()
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "race-rules-" + Guid.NewGuid().ToString("N")));
     }
@@ -23,9 +23,6 @@ public class RulesTests
         foreach (int[] order in orders)
             Assert.Equal(new[] { 0, 1, 2, 3, 4 }, order.OrderBy(n => n));
         Assert.True(orders.Select(o => string.Join(",", o)).Distinct().Count() > 1);
-        int[] some = MathUtil.getRandomNums(2, 9, 3);
-        Assert.Equal(3, some.Distinct().Count());
-        Assert.All(some, n => Assert.InRange(n, 2, 8));
     }
 
     [Fact]

@@ -22,7 +22,7 @@ public class RunEndTests
         Assert.DoesNotContain("UIReadyGo", play);
         s.send("hold", "wait 1");
         string driving = s.show();
-        Assert.True(score(driving) > score(play));
+        Assert.True(HostSession.score(driving) > HostSession.score(play));
 
         s.send("tap btPause");
         string paused = s.show();
@@ -35,13 +35,13 @@ public class RunEndTests
         string resumed = s.show();
         Assert.Contains("state: Play\n", resumed);
         Assert.DoesNotContain("btResume", resumed);
-        Assert.True(score(resumed) > score(paused));
+        Assert.True(HostSession.score(resumed) > HostSession.score(paused));
 
         s.send("tap btPause", "tap btRetry", "wait 0.5");
         string retried = s.show();
         Assert.Contains("state: Prepare\n", retried);
         Assert.Contains("text: UIReadyGo Ready", retried);
-        Assert.Equal(0, score(retried));
+        Assert.Equal(0, HostSession.score(retried));
         Assert.DoesNotContain("btResume", retried);
 
         s.send("wait 2", "tap btPause", "tap btMainMenu", "wait 1");
@@ -63,11 +63,11 @@ public class RunEndTests
         Assert.Contains(" lives 1 ", recovered);
 
         string over = driveUntil(s, "Over");
-        int first = number(over, "text: numScore");
-        Assert.True(first > score(recovered));
-        Assert.Equal(score(over), first);
-        Assert.Equal(first, number(over, "text: numBestScore"));
-        Assert.Equal(number(over, " distance"), number(over, "text: numDistance"));
+        int first = HostSession.number(over, "text: numScore");
+        Assert.True(first > HostSession.score(recovered));
+        Assert.Equal(HostSession.score(over), first);
+        Assert.Equal(first, HostSession.number(over, "text: numBestScore"));
+        Assert.Equal(HostSession.number(over, " distance"), HostSession.number(over, "text: numDistance"));
         Assert.Equal(HostSession.value(over, "text: coinsText"), HostSession.value(over, "text: numCoins"));
         // 2500 coins buy the fog lamp, the shield and the life, not the next car (3000).
         Assert.Equal("3", HostSession.value(over, "text: numCanBuyItemsCount"));
@@ -86,18 +86,18 @@ public class RunEndTests
         s.send("tap btSaveMe");
         string buy = s.show();
         Assert.Contains("button: btRetry (disabled)\n", buy);
-        Assert.True(number(buy, "You have") >= 2550);
+        Assert.True(HostSession.number(buy, "You have") >= 2550);
         s.send("tap btBuy");
         string revived = s.show();
         Assert.Contains("state: Recover\n", revived);
         Assert.Contains(" lives 2 ", revived);
         Assert.DoesNotContain("numScore", revived);
-        Assert.Equal(first, score(revived));
+        Assert.Equal(first, HostSession.score(revived));
 
         over = driveUntil(s, "Over");
         Assert.DoesNotContain("btSaveMe", over);
         // 2500 paid: what is left (bonuses, coins picked up) no longer buys all three items.
-        Assert.True(number(over, "text: numCanBuyItemsCount") < 3);
+        Assert.True(HostSession.number(over, "text: numCanBuyItemsCount") < 3);
 
         s.send("tap btStore", "wait 1");
         string store = s.show();
@@ -111,7 +111,7 @@ public class RunEndTests
         using var s = new HostSession("first_in_game=0", "item_2=1", "score_0=100000", "score_car_0=5", "score_1=1", "score_car_1=2");
         startRun(s);
         string over = driveUntil(s, "Over");
-        int first = number(over, "text: numScore");
+        int first = HostSession.number(over, "text: numScore");
         Assert.Equal("100000", HostSession.value(over, "text: numBestScore"));
         Assert.DoesNotContain("newBest", over);
 
@@ -123,7 +123,7 @@ public class RunEndTests
         Assert.Contains("button: btPause\n", revived);
 
         over = driveUntil(s, "Over");
-        int last = number(over, "text: numScore");
+        int last = HostSession.number(over, "text: numScore");
         Assert.True(last > first);
         Assert.DoesNotContain("btSaveMe", over);
 
@@ -171,7 +171,7 @@ public class RunEndTests
         s.send("tap btRetry", "wait 0.5");
         string retried = s.show();
         Assert.Contains("state: Prepare\n", retried);
-        Assert.Equal(0, score(retried));
+        Assert.Equal(0, HostSession.score(retried));
         Assert.DoesNotContain("numScore", retried);
     }
 
@@ -195,7 +195,8 @@ public class RunEndTests
 
     static void startRun(HostSession s)
     {
-        s.send("seed 1", "wait 6", "tap btPlay", "wait 2", "tap btPlay_Select_Buy", "wait 3");
+        s.send("seed 1");
+        s.send(HostSession.toRun);
     }
 
     /// <summary>Holds the finger on (driving into the traffic) until the screen is in that state.</summary>
@@ -209,19 +210,6 @@ public class RunEndTests
                 return block;
         }
         throw new Xunit.Sdk.XunitException("no " + state + " within 60 s");
-    }
-
-    /// <summary>The number after the text, e.g. "digits: Score 1,106" gives 1106.</summary>
-    static int number(string block, string text)
-    {
-        Match m = Regex.Match(block, Regex.Escape(text) + " ([0-9,]+)");
-        Assert.True(m.Success, "no '" + text + " N' in:\n" + block);
-        return int.Parse(m.Groups[1].Value.Replace(",", ""));
-    }
-
-    static int score(string block)
-    {
-        return number(block, "digits: Score");
     }
 
     /// <summary>What moves in a run: the score, the car, the road, the traffic.</summary>

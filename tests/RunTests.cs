@@ -6,13 +6,11 @@ using Xunit;
 /// <summary>Jobs 6 and 8: a run with its tutorial and Ready-Go, the shield; the props' and sounds' rules (issue 3).</summary>
 public class RunTests
 {
-    static readonly string[] toRun = { "wait 6", "tap btPlay", "wait 2", "tap btPlay_Select_Buy", "wait 3" };
-
     [Fact]
     public void theFirstGameTeachesTiltAndTouchThenCountsInAndDrives()
     {
         var first = new HostSession();
-        first.send(toRun);
+        first.send(HostSession.toRun);
         first.send("wait 10");
         string untouched = first.show();
         // A touch does not pass the steering step, nor counts for the tap step after it.
@@ -42,7 +40,7 @@ public class RunTests
         Assert.Contains("button: btPause", driving);
         Assert.DoesNotContain("tutorial_", driving);
         // The tutorial is for the first game only.
-        string next = HostSession.shows(new HostSession(first).run(toRun.Take(4).Concat(new[] { "wait 0.5", "show" }).ToArray()))[0];
+        string next = HostSession.shows(new HostSession(first).run(HostSession.toRun.Take(4).Concat(new[] { "wait 0.5", "show" }).ToArray()))[0];
         Assert.Contains("state: Prepare", next);
     }
 
@@ -51,7 +49,7 @@ public class RunTests
     {
         var s = new HostSession("first_in_game=0", "item_1=1");
         s.send("seed 1");
-        s.send(toRun);
+        s.send(HostSession.toRun);
         s.send("tap btShield", "hold");
         var blocks = new List<string>();
         for (int i = 0; i < 94; i++)
@@ -76,7 +74,7 @@ public class RunTests
     [Fact]
     public void withSoundOffNothingIsHeardThroughARunToItsEnd()
     {
-        string output = new HostSession("first_in_game=0", "game_sound=0").run(new[] { "seed 1" }.Concat(toRun.Take(4)).Concat(new[] {
+        string output = new HostSession("first_in_game=0", "game_sound=0").run(new[] { "seed 1" }.Concat(HostSession.toRun.Take(4)).Concat(new[] {
             "wait 0.5", "show", "wait 2.5", "hold", "tilt 0.5", "wait 0.2", "show", "wait 1", "show", "wait 3", "show" }).ToArray());
         string[] shows = HostSession.shows(output);
         Assert.Contains("state: Prepare", shows[0]);
