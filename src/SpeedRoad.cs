@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// A speed zone (roadexList entries 0 Accelerate and 1 Decelerate): one lane for zoneLength that
 /// drives the car above its top speed or down to its base speed while the car is in it.
-/// Scene: roadex_Type and carCtrl set; left active, Start puts it away until show.
+/// Scene: roadex_Type and carCtrl set; Start puts it away until show.
 /// </summary>
 public class SpeedRoad : RoadEx
 {
@@ -11,10 +11,7 @@ public class SpeedRoad : RoadEx
 
     private void Start()
     {
-        if (!this.isShow)
-        {
-            base.gameObject.SetActiveRecursively(false);
-        }
+        base.gameObject.SetActiveRecursively(false);
     }
 
     private void Update()

@@ -55,9 +55,9 @@ public class UIPlaying : MonoBehaviour
         showSpeedf = CarController.carSpeed;
         updateRecord();
 
-        // Items can be used only while driving.
+        // Items can be used only while driving, the fog lamp only while there is fog to clear.
         bool canUse = GameState.state == GameState.State.Play;
-        updateItemButton(btFogLamp, fogLampCount, GameProp.Type.SlowDown, canUse);
+        updateItemButton(btFogLamp, fogLampCount, GameProp.Type.SlowDown, canUse && RoadController.instance.fog.gameObject.active);
         updateItemButton(btShield, shieldCount, GameProp.Type.Hide, canUse);
 
         if (btFogLamp.isClick)
@@ -141,7 +141,6 @@ public class UIPlaying : MonoBehaviour
     public void hide()
     {
         gameObject.SetActiveRecursively(false);
-        pauseScreen.SetActiveRecursively(false);
     }
 
     public void onResetRecord()

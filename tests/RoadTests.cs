@@ -295,6 +295,9 @@ public class LongRunTests : IClassFixture<LongRunTests.Run>
         Assert.DoesNotContain(run.blocks, b => RoadTests.level(b) < 3 && b.Contains("fog: "));
         Assert.True(run.fogLampAt > 0);
         Assert.Equal("1", HostSession.value(run.blocks[run.fogLampAt], "text: fogLampCount"));
+        // The lamp can be used only while there is fog to clear.
+        Assert.Contains("button: btFogLamp (disabled)\n", run.blocks[0]);
+        Assert.Contains("button: btFogLamp\n", run.blocks[run.fogLampAt]);
         Assert.Equal("0", HostSession.value(run.blocks[run.fogLampAt + 1], "text: fogLampCount"));
         // Left alone the fog stays 15 s; the lamp fades it out in 2.
         int later = run.times.FindIndex(t => t > run.times[run.fogLampAt] + 3);
