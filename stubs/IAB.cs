@@ -1,5 +1,5 @@
 // Stand-in for the billing service (IABAndroid, IABAndroidManager): billing is supported and every purchase
-// answers unpaid (purchaseFailedEvent). Only a test may set IABAndroidManager.testAnswerPaid; the game and the host never do.
+// answers unpaid (purchaseFailedEvent); the other events are there for the game to register and are never raised.
 using System;
 using System.Collections;
 
@@ -15,16 +15,9 @@ public static class IABAndroidManager
 	public static event Action transactionsRestoredEvent;
 	public static event Action<string> transactionRestoreFailedEvent;
 
-	/// <summary>For a test's own call only: makes the next purchases answer paid.</summary>
-	public static bool testAnswerPaid;
-
 	internal static void billingSupported(bool supported) { if (billingSupportedEvent != null) billingSupportedEvent(supported); }
 
-	internal static void purchaseAnswered(string productId)
-	{
-		Action<string, string> e = testAnswerPaid ? purchaseSucceededEvent : purchaseFailedEvent;
-		if (e != null) e(productId, "");
-	}
+	internal static void purchaseAnswered(string productId) { if (purchaseFailedEvent != null) purchaseFailedEvent(productId, ""); }
 }
 
 public static class IABAndroid

@@ -24,7 +24,6 @@ namespace PreviewLabs
 			return values;
 		}
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { int v; return load().TryGetValue(key, out v) ? v : defaultValue; }
 		public static void SetInt(string key, int value) { load()[key] = value; }
 

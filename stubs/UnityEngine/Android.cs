@@ -18,7 +18,7 @@ namespace UnityEngine
 			if (methodName == "isUnityAndroidConnectSuccess") r = true;
 			else if (methodName == "internalGetAdFree") r = false;
 			else if (methodName == "internalGetLeftTime") r = (float)(Player.unscaledTime * 1000);
-			else Console.WriteLine("activity: " + methodName + "(" + string.Join(",", args) + ")");
+			else Call(methodName, args);
 			return r == null ? default(T) : (T)r;
 		}
 	}

@@ -137,6 +137,6 @@ namespace UnityEngine
 				if (s.enabled) s.step(dt);
 		}
 
-		internal override void CopyFixup(Func<Object, Object> map) { states = states.ConvertAll(s => s.copy(this)); }
+		internal override void CopyFixup() { states = states.ConvertAll(s => s.copy(this)); }
 	}
 }

@@ -1,5 +1,4 @@
 // Stand-in for Unity: the built-in components (Renderer, MeshFilter, Camera, AudioSource) and the blank placeholder assets.
-using System;
 
 namespace UnityEngine
 {
@@ -22,7 +21,7 @@ namespace UnityEngine
 			set { _material = value; instanced = true; }
 		}
 		public Bounds bounds { get { return new Bounds(transform.position, Vector3.Scale(size, transform.lossyScale)); } }
-		internal override void CopyFixup(Func<Object, Object> map) { instanced = false; }
+		internal override void CopyFixup() { instanced = false; }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -45,7 +44,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop;
-		public float volume = 1f;
 		bool playing, paused;
 		double end;
 		/// <summary>Playing until stopped or, when not looping, until the clip's length has passed.</summary>

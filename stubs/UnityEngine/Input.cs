@@ -10,15 +10,9 @@ namespace UnityEngine
 	public struct Touch
 	{
 		public int fingerId;
-		public Vector2 position, deltaPosition;
-		public float deltaTime;
-		public int tapCount;
+		public Vector2 position;
 		public TouchPhase phase;
-		public Touch(int fingerId, Vector2 position, TouchPhase phase)
-		{
-			this.fingerId = fingerId; this.position = position; this.phase = phase;
-			deltaPosition = Vector2.zero; deltaTime = 0; tapCount = 1;
-		}
+		public Touch(int fingerId, Vector2 position, TouchPhase phase) { this.fingerId = fingerId; this.position = position; this.phase = phase; }
 	}
 
 	public static class Input
@@ -45,12 +39,11 @@ namespace UnityEngine
 
 		internal static void NextFrame()
 		{
-			Touch[] prev = current;
 			if (pending != null) { current = (Touch[])pending.Clone(); pending = null; }
 			else
 			{
 				List<Touch> l = new List<Touch>();
-				foreach (Touch t in prev)
+				foreach (Touch t in current)
 					if (t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)
 					{
 						Touch n = t;
@@ -58,13 +51,6 @@ namespace UnityEngine
 						l.Add(n);
 					}
 				current = l.ToArray();
-			}
-			for (int i = 0; i < current.Length; i++)
-			{
-				current[i].deltaTime = Player.step;
-				current[i].deltaPosition = Vector2.zero;
-				foreach (Touch p in prev)
-					if (p.fingerId == current[i].fingerId && current[i].phase != TouchPhase.Began) current[i].deltaPosition = current[i].position - p.position;
 			}
 			HashSet<KeyCode> k = keys;
 			keys = pendingKeys;

@@ -20,18 +20,11 @@ namespace UnityEngine
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name; }
 
-		public static Object Instantiate(Object original) { return Player.Instantiate(original, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Player.Instantiate(original, new Pose(position, rotation)); }
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t) { if (obj) Player.Destroy(obj, t); }
+		public static Object Instantiate(Object original) { return Player.Instantiate(original); }
+		/// <summary>At the end of the frame, as Unity does.</summary>
+		public static void Destroy(Object obj) { if (obj) Player.Destroy(obj); }
 
 		internal Object MemberwiseCopy() { return (Object)MemberwiseClone(); }
-	}
-
-	internal class Pose
-	{
-		public Vector3 position; public Quaternion rotation;
-		public Pose(Vector3 p, Quaternion r) { position = p; rotation = r; }
 	}
 
 	public sealed class GameObject : Object
@@ -39,7 +32,6 @@ namespace UnityEngine
 		internal List<Component> comps = new List<Component>();
 		internal bool _activeSelf = true;
 		internal bool inScene;
-		internal long order;
 		public string tag = "Untagged";
 		public int layer;
 
@@ -56,8 +48,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return (Transform)comps[0]; } }
-		public GameObject gameObject { get { return this; } }
-		public bool activeSelf { get { return _activeSelf; } }
 		public bool activeInHierarchy { get { return _activeSelf && (transform._parent == null || transform._parent.gameObject.activeInHierarchy); } }
 		/// <summary>Unity 4: reads activeInHierarchy, writes SetActive.</summary>
 		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
@@ -70,12 +60,7 @@ namespace UnityEngine
 
 		public void SetActiveRecursively(bool value)
 		{
-			Player.ChangeActivation(this, delegate { setAll(transform, value); });
-		}
-		static void setAll(Transform t, bool value)
-		{
-			t.gameObject._activeSelf = value;
-			foreach (Transform c in t.children) setAll(c, value);
+			Player.ChangeActivation(this, delegate { foreach (GameObject g in Player.Tree(this)) g._activeSelf = value; });
 		}
 
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
@@ -117,14 +102,13 @@ namespace UnityEngine
 		public GUIText guiText { get { return gameObject.guiText; } }
 		public GUITexture guiTexture { get { return gameObject.guiTexture; } }
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		/// <summary>After MemberwiseClone in Instantiate: deep-copy the state a copy must not share.</summary>
-		internal virtual void CopyFixup(Func<Object, Object> map) { }
+		internal virtual void CopyFixup() { }
 	}
 
 	public class Behaviour : Component
 	{
-		internal bool _enabled = true, awoken, started, onEnableCalled;
+		internal bool _enabled = true;
 		public bool enabled
 		{
 			get { return _enabled; }
@@ -139,6 +123,7 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
+		internal bool awoken, started, onEnableCalled;
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
@@ -222,5 +207,4 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 }

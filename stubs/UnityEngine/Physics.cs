@@ -7,21 +7,20 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		public bool enabled = true;
 		internal long pid;
-		internal override void CopyFixup(System.Func<Object, Object> map) { pid = 0; }
+		internal override void CopyFixup() { pid = 0; }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 
 	public sealed class BoxCollider : Collider
 	{
-		public Vector3 center, size = Vector3.one;
+		public Vector3 size = Vector3.one;
 		public override Bounds bounds
 		{
 			get
 			{
 				Vector3 s = transform.lossyScale;
-				return new Bounds(transform.position + Vector3.Scale(center, s), Vector3.Scale(size, s));
+				return new Bounds(transform.position, Vector3.Scale(size, s));
 			}
 		}
 	}
@@ -46,7 +45,6 @@ namespace UnityEngine
 		public Collider collider;
 		public ContactPoint[] contacts;
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public static class LayerMask
@@ -90,7 +88,7 @@ namespace UnityEngine
 				foreach (Component k in g.comps)
 				{
 					Collider c = k as Collider;
-					if (c == null || !c.enabled || c.destroyed) continue;
+					if (c == null || c.destroyed) continue;
 					cs.Add(c); bs.Add(c.bounds); rs.Add(body(c));
 				}
 			}

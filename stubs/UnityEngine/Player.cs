@@ -5,19 +5,18 @@
 //     Background(), RegisterLayer(layer, name).
 //   Input.SetTouches(params Touch[]), SetAcceleration(Vector3), PressKey(KeyCode). A touch set as Began is
 //     Stationary on the frames after it, and an Ended/Canceled touch is gone the frame after, until set again.
-//   new Touch(fingerId, position, phase): deltaPosition is worked out from the previous frame's touch of the finger.
+//   new Touch(fingerId, position, phase).
 //   new AnimationClip(name, length), clip.AddEvent(new AnimationEvent { time, functionName }) (the function is
 //     called on the animated object's scripts), clip.SetCurve(relativePath, typeof(Script), "floatField",
 //     AnimationCurve.Linear(t0, v0, t1, v1)). Setting animation.clip also adds a state named after the clip;
 //     AddClip(clip, name) adds more. A state plays once, then stops and rewinds.
 //   Renderer.size: the placeholder mesh's size (default 1,1,1); renderer.bounds = position, size * lossyScale.
-//   BoxCollider.center/size (default 0 / 1,1,1); collider.bounds likewise. new Texture(name, width, height),
+//   BoxCollider.size (default 1,1,1); collider.bounds likewise. new Texture(name, width, height),
 //     new Font(name), new Mesh(name).
 //   GUITexture screen rect: transform.position x,y * screen size - localScale * screen size / 2 + pixelInset,
 //     width/height localScale * screen size + pixelInset size (so a GUITexture wants localScale 0,0,z to be
 //     placed by its pixelInset alone).
 //   Camera.pixelHeight: its rect times the screen (800x480).
-//   IABAndroidManager.testAnswerPaid (tests only).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -27,18 +26,18 @@ namespace UnityEngine
 {
 	public static class Player
 	{
-		internal const float step = 1f / 30f;
+		internal const int fps = 30;
+		internal const float step = 1f / fps;
 		public static Action<int> sceneLoader;
 		public static bool quit;
 		public static List<string> guiDrawn = new List<string>();
 
 		static List<GameObject> scene = new List<GameObject>();
-		static long counter;
 		static bool loading;
 		internal static int frame;
 		internal static double time, unscaledTime;
 		static int pendingLevel = -1;
-		static List<KeyValuePair<Object, double>> destroyQueue = new List<KeyValuePair<Object, double>>();
+		static List<Object> destroyQueue = new List<Object>();
 		static List<Coroutine> coroutines = new List<Coroutine>();
 		class Inv { public MonoBehaviour b; public string name; public double due; }
 		static List<Inv> invokes = new List<Inv>();
@@ -50,7 +49,8 @@ namespace UnityEngine
 
 		public static void Run(float seconds)
 		{
-			int n = (int)Math.Round(seconds * 30);
+			// seconds * fps, not seconds / step: step is not exactly 1/30, and "wait 0.25" must stay 8 frames.
+			int n = (int)Math.Round(seconds * fps);
 			for (int i = 0; i < n && !quit; i++) Frame();
 		}
 
@@ -60,7 +60,6 @@ namespace UnityEngine
 			unscaledTime += step;
 			Time.deltaTime = step * Time.timeScale;
 			time += Time.deltaTime;
-			Time.time = (float)time;
 			Input.NextFrame();
 			foreach (MonoBehaviour b in Behaviours())
 				if (!b.started && live(b)) { b.started = true; Call(b, "Start"); }
@@ -71,7 +70,7 @@ namespace UnityEngine
 			List<Inv> due = invokes.FindAll(i => i.due <= time + 1e-4);
 			due.Sort((a, b) => a.due.CompareTo(b.due));
 			foreach (Inv i in due)
-				if (invokes.Remove(i) && !i.b.destroyed) Call(i.b, i.name);
+				if (invokes.Remove(i)) Call(i.b, i.name);
 			foreach (GameObject g in scene.ToArray())
 			{
 				Animation a = g.destroyed ? null : g.GetComponent<Animation>();
@@ -97,8 +96,10 @@ namespace UnityEngine
 
 		static void EndFrame()
 		{
-			foreach (KeyValuePair<Object, double> d in destroyQueue.ToArray())
-				if (d.Value <= time + 1e-4) { destroyQueue.Remove(d); DestroyNow(d.Key); }
+			// Destroys queued during these OnDestroy calls wait for the next frame.
+			List<Object> due = destroyQueue;
+			destroyQueue = new List<Object>();
+			foreach (Object o in due) DestroyNow(o);
 			scene.RemoveAll(g => g.destroyed);
 			if (pendingLevel >= 0) { int n = pendingLevel; pendingLevel = -1; LoadLevel(n); }
 		}
@@ -140,7 +141,6 @@ namespace UnityEngine
 
 		internal static void Register(GameObject g)
 		{
-			g.order = counter++;
 			g.inScene = true;
 			scene.Add(g);
 		}
@@ -151,7 +151,7 @@ namespace UnityEngine
 			if (c is MonoBehaviour && g.inScene && !loading && g.activeInHierarchy) Activate(g);
 		}
 
-		static List<GameObject> Tree(GameObject root)
+		internal static List<GameObject> Tree(GameObject root)
 		{
 			List<GameObject> l = new List<GameObject>();
 			l.Add(root);
@@ -227,10 +227,7 @@ namespace UnityEngine
 			else if (!b._enabled && b.onEnableCalled) { b.onEnableCalled = false; Call(b, "OnDisable"); }
 		}
 
-		internal static void Destroy(Object o, float t)
-		{
-			destroyQueue.Add(new KeyValuePair<Object, double>(o, time + t));
-		}
+		internal static void Destroy(Object o) { destroyQueue.Add(o); }
 
 		static void DestroyNow(Object o)
 		{
@@ -266,19 +263,19 @@ namespace UnityEngine
 
 		// ---- Instantiate ----
 
-		internal static Object Instantiate(Object original, Pose pose)
+		internal static Object Instantiate(Object original)
 		{
 			GameObject src = original as GameObject ?? ((Component)original).gameObject;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			GameObject copy = Clone(src, null, map);
 			copy.name = src.name + "(Clone)";
-			copy.transform.lp = pose != null ? pose.position : src.transform.position;
-			copy.transform.lr = pose != null ? pose.rotation : src.transform.rotation;
+			copy.transform.lp = src.transform.position;
+			copy.transform.lr = src.transform.rotation;
 			Func<Object, Object> mapper = delegate(Object x) { Object y; return x != null && map.TryGetValue(x, out y) ? y : x; };
 			foreach (KeyValuePair<Object, Object> kv in map)
 			{
 				if (kv.Key is MonoBehaviour) CopyFields(kv.Key, kv.Value, kv.Key.GetType(), mapper);
-				else if (kv.Value is Component) ((Component)kv.Value).CopyFixup(mapper);
+				else if (kv.Value is Component) ((Component)kv.Value).CopyFixup();
 			}
 			List<GameObject> tree = Tree(copy);
 			foreach (GameObject g in tree) Register(g);
@@ -298,8 +295,8 @@ namespace UnityEngine
 				if (k.destroyed) continue;
 				Component n = k is MonoBehaviour ? (Component)Activator.CreateInstance(k.GetType(), true) : (Component)k.MemberwiseCopy();
 				n.gameObject = c;
-				Behaviour b = n as Behaviour;
-				if (b != null) { b._enabled = ((Behaviour)k)._enabled; b.awoken = b.started = b.onEnableCalled = false; }
+				// A new MonoBehaviour starts with its flags unset; it takes the original's enabled.
+				if (n is MonoBehaviour) ((Behaviour)n)._enabled = ((Behaviour)k)._enabled;
 				c.comps.Add(n);
 				map[k] = n;
 			}
@@ -314,9 +311,9 @@ namespace UnityEngine
 		static void CopyFields(object from, object to, Type type, Func<Object, Object> map)
 		{
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 					object v;
 					if (CopyValue(f.GetValue(from), f.FieldType, map, out v)) f.SetValue(to, v);
 				}
