@@ -91,6 +91,9 @@ static class Program
 				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), a[1], true));
 				Player.Frame();
 				break;
+			case "type":
+				GUI.TypeText(a[1]);
+				break;
 			case "background":
 				Player.Background();
 				break;

@@ -72,6 +72,19 @@ public class UIPlaying : MonoBehaviour
             GameProp.instance.useProp(GameProp.Type.Hide);
         }
 
+        // The back key pauses a run and resumes it from the pause screen.
+        if (Input.GetKeyDown(KeyCode.Escape))
+        {
+            if (GameState.state == GameState.State.Play)
+            {
+                uiCtrl.gameCtrl.pause();
+            }
+            else if (GameState.state == GameState.State.Pause)
+            {
+                uiCtrl.gameCtrl.resume();
+            }
+        }
+
         if (btPause.isClick)
         {
             btPause.isClick = false;

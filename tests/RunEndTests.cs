@@ -37,6 +37,16 @@ public class RunEndTests
         Assert.DoesNotContain("btResume", resumed);
         Assert.True(HostSession.score(resumed) > HostSession.score(paused));
 
+        // The back key pauses, and resumes from the pause screen.
+        s.send("key Escape");
+        string backPaused = s.show();
+        Assert.Contains("state: Pause\n", backPaused);
+        Assert.Contains("button: btResume\n", backPaused);
+        s.send("key Escape", "hold", "wait 0.5");
+        string backResumed = s.show();
+        Assert.Contains("state: Play\n", backResumed);
+        Assert.True(HostSession.score(backResumed) > HostSession.score(backPaused));
+
         s.send("tap btPause", "tap btRetry", "wait 0.5");
         string retried = s.show();
         Assert.Contains("state: Prepare\n", retried);

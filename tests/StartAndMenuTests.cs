@@ -61,13 +61,18 @@ public class StartAndMenuTests
     }
 
     [Fact]
-    public void theDebugButtonAtTheBottomOpensTheSliders()
+    public void theDebugButtonAtTheBottomOpensTheSlidersWhichTakeATouchAndTypedText()
     {
-        string[] shows = HostSession.shows(new HostSession().run("wait 6", "show", "tap 400 25", "wait 1", "show"));
+        string[] shows = HostSession.shows(new HostSession().run("wait 6", "show", "tap 400 25", "wait 1", "show",
+            "tap 20 270", "tap 190 270", "show", "tap 270 270", "type 123", "wait 0.2", "show"));
         Assert.Contains("gui: Button 'False'", shows[0]);
         Assert.DoesNotContain("'Scale'", shows[0]);
         Assert.Contains("gui: Button 'True'", shows[1]);
         Assert.Contains("gui: Button 'Scale'", shows[1]);
         Assert.Contains("text: FPS", shows[1]);
+        // minS: -500..500 on a track 40..240 wide; three quarters along is 250.
+        Assert.Contains("gui: HorizontalSlider 250 (40,200,200,20)\n", shows[2]);
+        Assert.Contains("gui: TextField '250' (240,200,60,20)\n", shows[2]);
+        Assert.Contains("gui: HorizontalSlider 123 ", shows[3]);
     }
 }

@@ -48,14 +48,30 @@ namespace UnityEngine
 	public static class GUI
 	{
 		static List<Vector2> taps = new List<Vector2>();
+		// Fingers that began or moved this frame, for the sliders.
+		static List<Vector2> fingers = new List<Vector2>();
+		// The text field with the keyboard (the last one tapped) and the text typed into it.
+		static Rect focused;
+		static bool hasFocus;
+		static string typed;
 
-		// This frame's new touches, in GUI coordinates (from the top-left).
+		// This frame's new touches, in GUI coordinates (from the top-left). A tap takes the
+		// keyboard from its field; the field tapped takes it back.
 		internal static void BeginFrame()
 		{
 			taps.Clear();
+			fingers.Clear();
 			foreach (Touch t in Input.touches)
-				if (t.phase == TouchPhase.Began) taps.Add(new Vector2(t.position.x, Screen.height - t.position.y));
+			{
+				Vector2 p = new Vector2(t.position.x, Screen.height - t.position.y);
+				if (t.phase == TouchPhase.Began) taps.Add(p);
+				if (t.phase == TouchPhase.Began || t.phase == TouchPhase.Moved) fingers.Add(p);
+			}
+			if (taps.Count > 0) hasFocus = false;
 		}
+
+		/// <summary>Stand-in: the text field with the keyboard returns this text on the next frame.</summary>
+		public static void TypeText(string text) { typed = hasFocus ? text : null; }
 
 		static string f(float v) { return v.ToString("0.##", CultureInfo.InvariantCulture); }
 		static string r(Rect p) { return "(" + f(p.x) + "," + f(p.y) + "," + f(p.width) + "," + f(p.height) + ")"; }
@@ -67,9 +83,24 @@ namespace UnityEngine
 		}
 		public static void Label(Rect position, string text) { Player.guiDrawn.Add("Label '" + text + "'"); }
 		public static void Label(Rect position, string text, GUIStyle style) { Label(position, text); }
-		public static string TextField(Rect position, string text) { Player.guiDrawn.Add("TextField '" + text + "'"); return text; }
-		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { Player.guiDrawn.Add("HorizontalSlider " + f(value)); return value; }
-		public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue) { Player.guiDrawn.Add("VerticalSlider " + f(value)); return value; }
+		public static string TextField(Rect position, string text)
+		{
+			if (taps.Exists(p => position.Contains(p))) { focused = position; hasFocus = true; }
+			if (hasFocus && typed != null && focused.Equals(position)) { text = typed; typed = null; }
+			Player.guiDrawn.Add("TextField '" + text + "' " + r(position));
+			return text;
+		}
+		// A finger on the track sets the value from where it is along it.
+		static float slide(string kind, Rect position, float value, float start, float end, bool vertical)
+		{
+			foreach (Vector2 p in fingers)
+				if (position.Contains(p))
+					value = start + (end - start) * (vertical ? (p.y - position.y) / position.height : (p.x - position.x) / position.width);
+			Player.guiDrawn.Add(kind + " " + f(value) + " " + r(position));
+			return value;
+		}
+		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return slide("HorizontalSlider", position, value, leftValue, rightValue, false); }
+		public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue) { return slide("VerticalSlider", position, value, topValue, bottomValue, true); }
 		public static void DrawTexture(Rect position, Texture image) { Player.guiDrawn.Add("DrawTexture '" + (image == null ? "" : image.name) + "' " + r(position)); }
 	}
 
