@@ -51,8 +51,7 @@ namespace UnityEngine
 		// Fingers that began or moved this frame, for the sliders.
 		static List<Vector2> fingers = new List<Vector2>();
 		// The text field with the keyboard (the last one tapped) and the text typed into it.
-		static Rect focused;
-		static bool hasFocus;
+		static Rect? focused;
 		static string typed;
 
 		// This frame's new touches, in GUI coordinates (from the top-left). A tap takes the
@@ -67,11 +66,11 @@ namespace UnityEngine
 				if (t.phase == TouchPhase.Began) taps.Add(p);
 				if (t.phase == TouchPhase.Began || t.phase == TouchPhase.Moved) fingers.Add(p);
 			}
-			if (taps.Count > 0) hasFocus = false;
+			if (taps.Count > 0) focused = null;
 		}
 
 		/// <summary>Stand-in: the text field with the keyboard returns this text on the next frame.</summary>
-		public static void TypeText(string text) { typed = hasFocus ? text : null; }
+		public static void TypeText(string text) { typed = focused.HasValue ? text : null; }
 
 		static string f(float v) { return v.ToString("0.##", CultureInfo.InvariantCulture); }
 		static string r(Rect p) { return "(" + f(p.x) + "," + f(p.y) + "," + f(p.width) + "," + f(p.height) + ")"; }
@@ -85,8 +84,8 @@ namespace UnityEngine
 		public static void Label(Rect position, string text, GUIStyle style) { Label(position, text); }
 		public static string TextField(Rect position, string text)
 		{
-			if (taps.Exists(p => position.Contains(p))) { focused = position; hasFocus = true; }
-			if (hasFocus && typed != null && focused.Equals(position)) { text = typed; typed = null; }
+			if (taps.Exists(p => position.Contains(p))) focused = position;
+			if (typed != null && focused.Equals(position)) { text = typed; typed = null; }
 			Player.guiDrawn.Add("TextField '" + text + "' " + r(position));
 			return text;
 		}
