@@ -353,7 +353,8 @@ public class Ai : MonoBehaviour
 		// From v² = u² + 2as: a = (v0 - v)² / 2d. For example, 20 to 10 over 10 gives 100/20 = 5.
 		// Because it uses aiOriginSpeed, the deceleration stays constant for the whole slow-down.
 		var a = (aiOriginSpeed-otherSpeed)*(aiOriginSpeed-otherSpeed)/(_slowDistance*2);
-		if((aiSpeed-otherSpeed) > 0.01f)
+		// With no gap left (the cars overlap) the speed is matched at once.
+		if((aiSpeed-otherSpeed) > 0.01f && _slowDistance > 0)
 		{
 			aiSpeed -= a*MySmoothDeltaTime.deltaTime;
 			return false;

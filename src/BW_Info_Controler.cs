@@ -14,6 +14,8 @@ public class BW_Info_Controler : MonoBehaviour
     {
         // Must run before any addListener call, or that call hits a null array.
         infos = new BW_Infomations[INFOS_MAX_NUMBER];
+        // The panels of an earlier load of the scene are gone with it.
+        infosTail = 0;
         name = INFO_CONTROLER_NAME;
     }
 

@@ -96,7 +96,7 @@ public class BW_Slider
 			cancelSliderPos.x = sliderPos.x + sliderPos.width - cancelSliderPos.width;
 			
 			// if the options go below the title or not
-			if(position.y + GUI_HEIGHT < Screen.height)
+			if(position.y + GUI_HEIGHT + GUI_OPT_HEIGHT < Screen.height)
 			{
 				cancelSliderPos.y = lengthTitlePos.y = lengthPos.y = rangePos.y = rangeTitlePos.y = zeroPos.y = titlePos.y + titlePos.height;
 			}
@@ -128,7 +128,7 @@ public class BW_Slider
 			cancelSliderPos.y = sliderPos.y + sliderPos.height - cancelSliderPos.height;
 			
 			// if the options go on the right of the title or not
-			if(position.x + GUI_TITLE_WIDTH < Screen.width)
+			if(position.x + GUI_TITLE_WIDTH + GUI_OPT_WIDTH < Screen.width)
 			{
 				cancelSliderPos.x = lengthTitlePos.x = lengthPos.x = rangeTitlePos.x = rangePos.x = zeroPos.x = titlePos.x + titlePos.width;
 			}
@@ -157,6 +157,13 @@ public class BW_Slider
 		resetPos();
 	}
 
+	// Text that is not a number yet, such as an emptied field or a lone minus, keeps the old value.
+	private static float parseOr(string text, float oldValue)
+	{
+		float newValue;
+		return float.TryParse(text, out newValue) ? newValue : oldValue;
+	}
+
 	/// <summary>
 	/// The stored value is overwritten by newValue each call, so the caller must pass back what
 	/// this returns.
@@ -176,7 +183,7 @@ public class BW_Slider
 				value = GUI.VerticalSlider(sliderPos, value, -range, range);
 
 			// manual input
-			value = float.Parse(GUI.TextField(textPos, value.ToString()));
+			value = parseOr(GUI.TextField(textPos, value.ToString()), value);
 
 			if(optionFlag)
 			{
@@ -184,11 +191,11 @@ public class BW_Slider
 					value = 0f;
 
 				GUI.Label(rangeTitlePos, "range", fontStyle);
-				range = float.Parse(GUI.TextField(rangePos, range.ToString()));
+				range = parseOr(GUI.TextField(rangePos, range.ToString()), range);
 				GUI.Label(lengthTitlePos, "length", fontStyle);
 				// tmpLength keeps the typed text between frames, separately from the applied
 				// length.
-				tmpLength = float.Parse(GUI.TextField(lengthPos, tmpLength.ToString()));
+				tmpLength = parseOr(GUI.TextField(lengthPos, tmpLength.ToString()), tmpLength);
 				// Rebuild the layout only when the typed length is more than 10 away from the
 				// current one. resetPos may then clamp length, so the two can stay apart.
 				if(Mathf.Abs(tmpLength - length) > 10f)

@@ -54,7 +54,7 @@ public class FpsTest : MonoBehaviour
                 this.guiText.material.color = Color.green;
             }
 
-            if (fps < minFps && Time.time > 10f)
+            if ((minFps == 0 || fps < minFps) && Time.time > 10f)
             {
                 minFps = fps;
             }

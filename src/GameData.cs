@@ -381,6 +381,12 @@ public class GameData
                 }
             }
         }
+        // An old score that neither beat the tenth nor stands in the table (a tie with another
+        // car's tenth) did not enter it: the new score goes in as insertScore places it.
+        if (!isReplace)
+        {
+            return insertScore(newScore);
+        }
         if (i < (SCENE_SCORE_COUNT - 1))
         {
             scores[i + 1] = newScore;

@@ -183,11 +183,12 @@ public class Road : MonoBehaviour
         }
 
         /// <summary>
-        /// Shifting right by 7 divides by 128. For example, a sum of 1280 gives 10.
+        /// The mean of the held values; for example, a sum of 1260 over 63 held values gives 20.
+        /// An empty queue gives 0.
         /// </summary>
         public int ave()
         {
-            return this.sum >> 7;
+            return this.empty() ? 0 : this.sum / (this.tail - this.head & BIT_NUMBER);
         }
 
         public void insert(int index)

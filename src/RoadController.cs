@@ -205,14 +205,15 @@ public class RoadController : MonoBehaviour
             this.currentRoad = this.roadObjects[this.roadOrders[this.currentRoadIndex]].GetComponent<Road>();
             this.currentRoad.transform.parent = base.transform;
             this.currentRoad.show(lastAndNextPartPos);
+            float switchDistance = this.getSwitchDistance(RoadController.countLevel);
             // Picks the entry for the next level, clamped to the last one, so levels 4 and up use
             // 2000.
             this.oneLevelDistance = this.oneLevelDistanceList[((RoadController.countLevel + 1 <= this.oneLevelDistanceList.Length) ? (RoadController.countLevel + 1) : this.oneLevelDistanceList.Length) - 1];
-            // Computed before countLevel++, so the switch distance is where this tunnel began. For
+            // Taken before the next level's length and countLevel++: where this tunnel began. For
             // level 1 to 2: gold at 1000 + 500 + 300 = 1800, extras at 1000 + 1000 + 300 = 2300.
-            this.showGoldDistance = this.getSwitchDistance(RoadController.countLevel) + this.oneLevelDistance / 3f + 300f;
+            this.showGoldDistance = switchDistance + this.oneLevelDistance / 3f + 300f;
             this.hasShowGold = false;
-            this.showRoadExDistance = this.getSwitchDistance(RoadController.countLevel) + this.oneLevelDistance * 2f / 3f + 300f;
+            this.showRoadExDistance = switchDistance + this.oneLevelDistance * 2f / 3f + 300f;
             this.hasShowRoadEx = false;
             RoadController.countLevel++;
             this.gameCtrl.carCtrl.shiftUp();

@@ -87,8 +87,9 @@ public class UISaveMe : MonoBehaviour
 				dialogHintBuy.SetActiveRecursively(false);
             	setButtonsEnable(true);
 			}
-			else {	
-				// Escape with no sub-window open counts as giving up.
+			else if(!animation || !animation.IsPlaying("SaveMe_MoveOut")) {
+				// Escape with no sub-window open counts as giving up; during the move-out the
+				// outcome is already chosen.
 				isGameOver = true;
 				hide();
 			}
@@ -294,6 +295,8 @@ public class UISaveMe : MonoBehaviour
 		{
 			btYeah.state = ButtonState.Disable;
 			btExit_Yeah.state = ButtonState.Disable;
+			btBuy.state = ButtonState.Disable;
+			btExit_Buy.state = ButtonState.Disable;
 				
 			animation.Play("SaveMe_MoveOut");
 			waitMoveOut();

@@ -87,7 +87,7 @@ public class RoadTests
     public void aRoadBlockClosesAnOuterLaneAndCrashesTheCarEvenUnderTheShield()
     {
         var s = new HostSession("first_in_game=0", "item_1=9");
-        s.send("seed 4");
+        s.send("seed 30");
         s.send(HostSession.toRun);
         string b = "", shielded = "";
         for (int i = 0; i < 400 && !Regex.IsMatch(b, @"roadex: RoadBlock lane \d z \d\d? "); i++)
@@ -169,7 +169,7 @@ public class RoadTests
     }
 }
 
-/// <summary>Job 7 and the fog lamp of job 8 along one long run (seed 29) from level 1 to 5, a finger
+/// <summary>Job 7 and the fog lamp of job 8 along one long run (seed 30) from level 1 to 5, a finger
 /// held, the car shielded from traffic: it drives into each speed zone's lane and uses its one fog
 /// lamp once the fog is thick.</summary>
 public class LongRunTests : IClassFixture<LongRunTests.Run>
@@ -183,7 +183,7 @@ public class LongRunTests : IClassFixture<LongRunTests.Run>
         public Run()
         {
             var s = new HostSession("first_in_game=0", "item_1=20", "item_0=1");
-            s.send("seed 29");
+            s.send("seed 30");
             s.send(HostSession.toRun);
             float t = 0, shieldEnds = 0;
             string b = "";

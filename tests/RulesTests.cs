@@ -45,4 +45,20 @@ public class RulesTests
         prop.useProp(GameProp.Type.Hide);
         Assert.Equal(10, (int)GameData.statistics[(int)STATISTICS_TYPE.USE_SHIELD]);
     }
+
+    [Fact]
+    public void aSavedRunWhoseFirstScoreTiedAnotherCarsTenthEntersAfterTheTopOnesOnGameOver()
+    {
+        GameData.currentCar = 1;
+        for (int i = 0; i < GameData.SCENE_SCORE_COUNT; i++)
+        {
+            GameData.scores[i] = 1000 - i * 100;
+            GameData.carsScore[i] = 0;
+        }
+        // The first game over ties the tenth and does not enter; after the save-me it is replaced.
+        Assert.False(GameData.insertScore(100));
+        Assert.True(GameData.replaceScore(550, 100));
+        Assert.Equal(new[] { 1000, 900, 800, 700, 600, 550, 500, 400, 300, 200 }, GameData.scores);
+        Assert.Equal(1, GameData.carsScore[5]);
+    }
 }

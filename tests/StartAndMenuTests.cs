@@ -64,7 +64,7 @@ public class StartAndMenuTests
     public void theDebugButtonAtTheBottomOpensTheSlidersWhichTakeATouchAndTypedText()
     {
         string[] shows = HostSession.shows(new HostSession().run("wait 6", "show", "tap 400 25", "wait 1", "show",
-            "tap 20 270", "tap 190 270", "show", "tap 270 270", "type 123", "wait 0.2", "show"));
+            "tap 20 270", "tap 190 270", "show", "tap 270 270", "type 123", "wait 0.2", "show", "type -", "wait 0.034", "show"));
         Assert.Contains("gui: Button 'False'", shows[0]);
         Assert.DoesNotContain("'Scale'", shows[0]);
         Assert.Contains("gui: Button 'True'", shows[1]);
@@ -74,5 +74,8 @@ public class StartAndMenuTests
         Assert.Contains("gui: HorizontalSlider 250 (40,200,200,20)\n", shows[2]);
         Assert.Contains("gui: TextField '250' (240,200,60,20)\n", shows[2]);
         Assert.Contains("gui: HorizontalSlider 123 ", shows[3]);
+        // A lone minus is not a number yet: the value stays and the rest of the overlay is drawn.
+        Assert.Contains("gui: HorizontalSlider 123 ", shows[4]);
+        Assert.Contains("gui: Button 'maxS'", shows[4]);
     }
 }
