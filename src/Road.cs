@@ -14,7 +14,7 @@ public class Road : MonoBehaviour
 
     public GameObject tunnelDoor;
 
-    public Road.TimeQueen timeQueen = new Road.TimeQueen();
+    public TimeQueen timeQueen = new TimeQueen();
 
     protected bool isShow;
 
@@ -42,7 +42,7 @@ public class Road : MonoBehaviour
         }
         // A part is recycled once its centre is half a part plus 10 behind the origin, i.e. its
         // back edge is past z = -10. With partLength 28 that is a centre below -24.
-        if (this.roadParts[this.firstPartIndex].transform.position.z < -0.5f * this.partLength + -10f)
+        if (this.roadParts[this.firstPartIndex].transform.position.z < -0.5f * this.partLength + RoadController.bottom)
         {
             if (!this.isNeedHide)
             {
@@ -66,7 +66,7 @@ public class Road : MonoBehaviour
         }
         for (int i = 0; i < this.roadParts.Length; i++)
         {
-            this.roadParts[i].transform.position = new Vector3(0f, 0f, (float)i * this.partLength) + startPos;
+            this.roadParts[i].transform.position = new Vector3(0f, 0f, i * this.partLength) + startPos;
         }
         this.isShow = true;
         this.countWaiting = 0;
@@ -86,14 +86,14 @@ public class Road : MonoBehaviour
     {
         // One full loop ahead of the first part, which is just past the last part. For example, 4
         // parts of 28 with the first at z = -30 gives z = 82.
-        return this.roadParts[this.firstPartIndex].transform.position + new Vector3(0f, 0f, (float)this.roadParts.Length * this.partLength);
+        return this.roadParts[this.firstPartIndex].transform.position + new Vector3(0f, 0f, this.roadParts.Length * this.partLength);
     }
 
     protected virtual void switchPart()
     {
         // Moving the part by the total length keeps the parts touching. The next part becomes the
         // first.
-        this.roadParts[this.firstPartIndex].transform.position += new Vector3(0f, 0f, (float)this.roadParts.Length * this.partLength);
+        this.roadParts[this.firstPartIndex].transform.position += new Vector3(0f, 0f, this.roadParts.Length * this.partLength);
         this.firstPartIndex = (this.firstPartIndex + 1) % this.roadParts.Length;
     }
 
@@ -105,7 +105,7 @@ public class Road : MonoBehaviour
         }
     }
 
-    private void debutBreakDelay()
+    private void debugBreakDelay()
     {
         Debug.Break();
     }
@@ -148,7 +148,7 @@ public class Road : MonoBehaviour
 
         public const int BIT_NUMBER_COUNT = 7;
 
-        public int[] times = new int[64];
+        public int[] times = new int[MAX_TIME_QUEEN_LENGTH];
 
         public int tail;
 
@@ -158,7 +158,7 @@ public class Road : MonoBehaviour
 
         public void clear()
         {
-            this.sum = (this.tail = (this.head = 0));
+            this.sum = this.tail = this.head = 0;
         }
 
         public bool empty()
@@ -174,12 +174,12 @@ public class Road : MonoBehaviour
         public int next(int index)
         {
             // Masking with 63 wraps the index, so 63 becomes 0. front steps back, so 0 becomes 63.
-            return index + 1 & 63;
+            return index + 1 & BIT_NUMBER;
         }
 
         public int front(int index)
         {
-            return index + 64 - 1 & 63;
+            return index + MAX_TIME_QUEEN_LENGTH - 1 & BIT_NUMBER;
         }
 
         /// <summary>
@@ -191,7 +191,7 @@ public class Road : MonoBehaviour
             return this.empty() ? 0 : this.sum / (this.tail - this.head & BIT_NUMBER);
         }
 
-        public void insert(int index)
+        public void insert(int time)
         {
             if (this.full())
             {
@@ -199,14 +199,14 @@ public class Road : MonoBehaviour
                 // goes in.
                 this.sum -= this.times[this.head];
                 this.head = this.next(this.head);
-                this.times[this.tail] = index;
-                this.sum += index;
+                this.times[this.tail] = time;
+                this.sum += time;
                 this.tail = this.next(this.tail);
             }
             else
             {
-                this.times[this.tail] = index;
-                this.sum += index;
+                this.times[this.tail] = time;
+                this.sum += time;
                 this.tail = this.next(this.tail);
             }
         }
