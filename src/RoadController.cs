@@ -41,7 +41,7 @@ public class RoadController : MonoBehaviour
 
     private float showRoadExDistance;
 
-    private float showFogTimeFlag;
+    private float fogRollTimeLeft;
 
     public static float distance;
 
@@ -55,7 +55,7 @@ public class RoadController : MonoBehaviour
 
     public GameObject tunnelObject;
 
-    private float tunnelMoveFlag;
+    private float tunnelMovedDistance;
 
     public static bool isInTunnel;
 
@@ -104,10 +104,10 @@ public class RoadController : MonoBehaviour
         {
             // Tunnel progress is counted separately from distance and keeps growing in every state
             // except UI.
-            this.tunnelMoveFlag += CarController.carSpeed * Time.deltaTime;
-            if (this.tunnelMoveFlag > 300f)
+            this.tunnelMovedDistance += CarController.carSpeed * Time.deltaTime;
+            if (this.tunnelMovedDistance > tunnelLength)
             {
-                this.tunnelMoveFlag = 0f;
+                this.tunnelMovedDistance = 0f;
                 RoadController.isInTunnel = false;
                 this.switchRoad(false);
             }
@@ -118,9 +118,9 @@ public class RoadController : MonoBehaviour
             {
                 // Fog is possible from level 3 on. It is rolled every 30 s of Play, with the first
                 // roll 10 s after reset.
-                if (this.showFogTimeFlag < 0f)
+                if (this.fogRollTimeLeft < 0f)
                 {
-                    this.showFogTimeFlag = 30f;
+                    this.fogRollTimeLeft = 30f;
                     if (MathUtil.isProbabilityTrue(RoadController.fogProbability))
                     {
                         this.fog.show();
@@ -128,7 +128,7 @@ public class RoadController : MonoBehaviour
                 }
                 else
                 {
-                    this.showFogTimeFlag -= Time.deltaTime;
+                    this.fogRollTimeLeft -= Time.deltaTime;
                 }
             }
         }
@@ -138,12 +138,10 @@ public class RoadController : MonoBehaviour
             // Inside the tunnel, gold always spawns, and twice: at 125 and at 225.
             if (MathUtil.isProbabilityTrue(this.goldProbability) || RoadController.isInTunnel)
             {
-                int num = UnityEngine.Random.Range(0, 6);
-                this.goldCreater.createGold(num, new Vector3(0f, 0f, 125f));
+                this.goldCreater.createGold(UnityEngine.Random.Range(0, 6), new Vector3(0f, 0f, 125f));
                 if (RoadController.isInTunnel)
                 {
-                    int num2 = UnityEngine.Random.Range(0, 6);
-                    this.goldCreater.createGold(num2, new Vector3(0f, 0f, 225f));
+                    this.goldCreater.createGold(UnityEngine.Random.Range(0, 6), new Vector3(0f, 0f, 225f));
                 }
                 if (MathUtil.isProbabilityTrue(this.magnetProbability))
                 {
@@ -156,18 +154,18 @@ public class RoadController : MonoBehaviour
             this.hasShowRoadEx = true;
             if (MathUtil.isProbabilityTrue(RoadController.roadExProbability))
             {
-                int num3 = UnityEngine.Random.Range(0, this.roadexList.Length);
+                int roadExIndex = UnityEngine.Random.Range(0, this.roadexList.Length);
                 // Entry 2 is used only if the AI allows a block. Otherwise entry 0 or 1 is chosen.
                 // show still returns false if another RoadEx is active, so the pick can be
                 // dropped.
-                if (num3 != 2 || this.gameCtrl.aiCtrl.isCanCreateBlock())
+                if (roadExIndex != 2 || this.gameCtrl.aiCtrl.isCanCreateBlock())
                 {
-                    this.roadexList[num3].show(new Vector3(0f, 0f, 200f));
+                    this.roadexList[roadExIndex].show(new Vector3(0f, 0f, roadExShowDistance));
                 }
                 else
                 {
-                    num3 = UnityEngine.Random.Range(0, 2);
-                    this.roadexList[num3].show(new Vector3(0f, 0f, 200f));
+                    roadExIndex = UnityEngine.Random.Range(0, 2);
+                    this.roadexList[roadExIndex].show(new Vector3(0f, 0f, roadExShowDistance));
                 }
             }
         }
@@ -177,7 +175,7 @@ public class RoadController : MonoBehaviour
     {
         // Uses the current oneLevelDistance for every level. For example, level 1 at 1000 gives
         // 1000, and level 2 at 1500 gives 2 * 1500 + 300 = 3300.
-        return (float)level * this.oneLevelDistance + (float)(level - 1) * 300f;
+        return level * this.oneLevelDistance + (level - 1) * tunnelLength;
     }
 
     private void switchRoad(bool isEnterTunnel)
@@ -211,9 +209,9 @@ public class RoadController : MonoBehaviour
             this.oneLevelDistance = this.oneLevelDistanceList[((RoadController.countLevel + 1 <= this.oneLevelDistanceList.Length) ? (RoadController.countLevel + 1) : this.oneLevelDistanceList.Length) - 1];
             // Taken before the next level's length and countLevel++: where this tunnel began. For
             // level 1 to 2: gold at 1000 + 500 + 300 = 1800, extras at 1000 + 1000 + 300 = 2300.
-            this.showGoldDistance = switchDistance + this.oneLevelDistance / 3f + 300f;
+            this.showGoldDistance = switchDistance + this.oneLevelDistance / 3f + tunnelLength;
             this.hasShowGold = false;
-            this.showRoadExDistance = switchDistance + this.oneLevelDistance * 2f / 3f + 300f;
+            this.showRoadExDistance = switchDistance + this.oneLevelDistance * 2f / 3f + tunnelLength;
             this.hasShowRoadEx = false;
             RoadController.countLevel++;
             this.gameCtrl.carCtrl.shiftUp();
@@ -256,13 +254,13 @@ public class RoadController : MonoBehaviour
         // at about 667.
         this.showGoldDistance = this.oneLevelDistance / 3f;
         this.showRoadExDistance = this.oneLevelDistance * 2f / 3f;
-        this.showFogTimeFlag = 10f;
+        this.fogRollTimeLeft = 10f;
         this.hasShowGold = false;
         this.hasShowRoadEx = false;
         this.fog.forceHide();
         this.magnet.hide();
         this.goldCreater.destroyAllGolds();
-        this.tunnelMoveFlag = 0f;
+        this.tunnelMovedDistance = 0f;
         RoadController.isInTunnel = false;
         this.tunnelObject.SetActiveRecursively(false);
     }
