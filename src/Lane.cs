@@ -14,10 +14,10 @@ public class Lane
         float result = 0f;
         switch (type)
         {
-            case 0:
+            case Left:
                 result = -4.2f;
                 break;
-            case 2:
+            case Right:
                 result = 4.2f;
                 break;
         }
@@ -26,38 +26,38 @@ public class Lane
 
     public static bool isInLane(int type, float pos)
     {
-        int num = 0;
+        int lane = Left;
         // The borders at ±2.1 lie midway between lane centres. Exactly -2.1 counts as left and
         // exactly 2.1 as right.
         if (pos <= -2.1f)
         {
-            num = 0;
+            lane = Left;
         }
         else if (pos > -2.1f && pos < 2.1f)
         {
-            num = 1;
+            lane = Middle;
         }
         else
         {
-            num = 2;
+            lane = Right;
         }
-        return num == type;
+        return lane == type;
     }
 
     public static int inLane(float pos)
     {
-        int result = 0;
+        int result = Left;
         if (pos <= -2.1f)
         {
-            result = 0;
+            result = Left;
         }
         else if (pos > -2.1f && pos < 2.1f)
         {
-            result = 1;
+            result = Middle;
         }
         else
         {
-            result = 2;
+            result = Right;
         }
         return result;
     }

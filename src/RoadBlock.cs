@@ -53,23 +53,23 @@ public class RoadBlock : RoadEx
     {
         // 20 boxes per side are created once. Each starts 3.5 further than the last, from 3.5.
         // show only toggles how many are active.
-        this.sideBoxes_L = new GameObject[20];
-        for (int i = 0; i < 20; i++)
+        this.sideBoxes_L = new GameObject[maxSideBoxCount];
+        for (int i = 0; i < maxSideBoxCount; i++)
         {
-            GameObject gameObject = UnityEngine.Object.Instantiate(this.boxTemlateList[0]) as GameObject;
-            gameObject.transform.parent = this.blockSidesList[0].transform;
-            gameObject.transform.localPosition = new Vector3(0f, 0f, 3.5f * ((float)i + 1f));
-            gameObject.SetActiveRecursively(false);
-            this.sideBoxes_L[i] = gameObject;
+            GameObject box = UnityEngine.Object.Instantiate(this.boxTemlateList[0]) as GameObject;
+            box.transform.parent = this.blockSidesList[0].transform;
+            box.transform.localPosition = new Vector3(0f, 0f, oneSideBoxLength * (i + 1f));
+            box.SetActiveRecursively(false);
+            this.sideBoxes_L[i] = box;
         }
-        this.sideBoxes_R = new GameObject[20];
-        for (int i = 0; i < 20; i++)
+        this.sideBoxes_R = new GameObject[maxSideBoxCount];
+        for (int i = 0; i < maxSideBoxCount; i++)
         {
-            GameObject gameObject = UnityEngine.Object.Instantiate(this.boxTemlateList[1]) as GameObject;
-            gameObject.transform.parent = this.blockSidesList[1].transform;
-            gameObject.transform.localPosition = new Vector3(0f, 0f, 3.5f * ((float)i + 1f));
-            gameObject.SetActiveRecursively(false);
-            this.sideBoxes_R[i] = gameObject;
+            GameObject box = UnityEngine.Object.Instantiate(this.boxTemlateList[1]) as GameObject;
+            box.transform.parent = this.blockSidesList[1].transform;
+            box.transform.localPosition = new Vector3(0f, 0f, oneSideBoxLength * (i + 1f));
+            box.SetActiveRecursively(false);
+            this.sideBoxes_R[i] = box;
         }
         base.gameObject.SetActiveRecursively(false);
     }
@@ -85,7 +85,7 @@ public class RoadBlock : RoadEx
             base.transform.position += new Vector3(0f, 0f, -CarController.carSpeed * MySmoothDeltaTime.deltaTime);
         }
         // Hides once the far end passes z = -10.
-        if (base.transform.position.z + 0.5f * this.length < -10f)
+        if (base.transform.position.z + 0.5f * this.length < RoadController.bottom)
         {
             this.hide();
         }
@@ -99,10 +99,10 @@ public class RoadBlock : RoadEx
         }
         // Range(0, 2) yields 0 or 1. blockIndex picks the left or right assets. laneType maps 1 to
         // Lane.Right (2), so the middle lane is never blocked.
-        this.laneType = (this.blockIndex = UnityEngine.Random.Range(0, 2));
-        if (this.laneType == 1)
+        this.laneType = this.blockIndex = UnityEngine.Random.Range(0, 2);
+        if (this.laneType == Lane.Middle)
         {
-            this.laneType = 2;
+            this.laneType = Lane.Right;
         }
         // The AI is limited to the blocked lane's value. Base hide resets limitLane to -1, and
         // this class's hide clears isTwoLanes.
@@ -110,12 +110,12 @@ public class RoadBlock : RoadEx
         AiCreator.isTwoLanes = true;
         // The integer Range upper bound is exclusive, so 5 to 20 boxes. For example, 10 boxes
         // gives sides of 35 and a length of 48.
-        this.sideBoxCount = UnityEngine.Random.Range(5, 21);
-        this.sidesLenth = (float)this.sideBoxCount * 3.5f;
-        this.length = 13f + this.sidesLenth;
+        this.sideBoxCount = UnityEngine.Random.Range(minSideBoxCount, maxSideBoxCount + 1);
+        this.sidesLenth = this.sideBoxCount * oneSideBoxLength;
+        this.length = frontLenth + this.sidesLenth;
         // The centre sits half a length ahead, so the near end lands at startPos.z.
         base.transform.position = new Vector3(0f, 0f, startPos.z + 0.5f * this.length);
-        this.correctBlockAxis(13f, this.sidesLenth, this.blockIndex);
+        this.correctBlockAxis(frontLenth, this.sidesLenth, this.blockIndex);
         this.correctSideCollider(this.sideColliderList[this.blockIndex], this.sidesLenth);
         this.hideOther(this.blockIndex);
         if (this.blockIndex == 0)
@@ -126,15 +126,15 @@ public class RoadBlock : RoadEx
         {
             this.hideOtherBoxes(this.sideBoxes_R, this.sideBoxCount);
         }
-        if (this.laneType == 0)
+        if (this.laneType == Lane.Left)
         {
             // A new warning instance is made on every show and destroyed in hide.
-            this.warningObjectHandle = (UnityEngine.Object.Instantiate(this.warningObject_L) as GameObject);
+            this.warningObjectHandle = UnityEngine.Object.Instantiate(this.warningObject_L) as GameObject;
             this.warningObjectHandle.animation.Play();
         }
         else
         {
-            this.warningObjectHandle = (UnityEngine.Object.Instantiate(this.warningObject_R) as GameObject);
+            this.warningObjectHandle = UnityEngine.Object.Instantiate(this.warningObject_R) as GameObject;
             this.warningObjectHandle.animation.Play();
         }
         this.aiCtrl.onRoadBlockEnter();
@@ -161,8 +161,8 @@ public class RoadBlock : RoadEx
     private void correctBlockAxis(float frontLength, float sidesLength, int index)
     {
         // With sides of 35 the block moves back by (35 - 13) / 2 = 11.
-        float num = (this.sidesLenth - 13f) / 2f;
-        this.blockList[index].transform.localPosition = new Vector3(this.blockOffsets_X[index], 0f, -num);
+        float backOffset = (sidesLength - frontLength) / 2f;
+        this.blockList[index].transform.localPosition = new Vector3(this.blockOffsets_X[index], 0f, -backOffset);
     }
 
     private void correctSideCollider(GameObject sideCollider, float _sideLength)
