@@ -18,7 +18,7 @@ public class FontSelect : MonoBehaviour
 
     private int textSize;
 
-    public Font[] fonts = new Font[4];
+    public Font[] fonts = new Font[MAX_FONTS_COUNT];
 
     public Color fontColor = Color.white;
 
@@ -29,19 +29,19 @@ public class FontSelect : MonoBehaviour
         // Widths under 300 pick mini, under 400 small, under 500 middle, and anything else large.
         if (Screen.width < 300)
         {
-            this.textSize = 0;
+            this.textSize = FONT_MINI;
         }
         else if (Screen.width < 400)
         {
-            this.textSize = 1;
+            this.textSize = FONT_SMALL;
         }
         else if (Screen.width < 500)
         {
-            this.textSize = 2;
+            this.textSize = FONT_MIDDLE;
         }
         else
         {
-            this.textSize = 3;
+            this.textSize = FONT_LARGE;
         }
         base.guiText.font = this.fonts[this.textSize];
         if (this.fontColor != Color.white && this.isSetColer)

@@ -63,7 +63,7 @@ public class Tunnel : Road
     {
         this.currentTunnelFront.SetActiveRecursively(true);
         this.currentTunnelFront.transform.parent = parent;
-        this.currentTunnelFront.transform.localPosition = new Vector3(0f, 0f, -14.1f);
+        this.currentTunnelFront.transform.localPosition = new Vector3(0f, 0f, tunnelFrontZpos);
         this.isShowTunnelFront = true;
     }
 
@@ -79,7 +79,7 @@ public class Tunnel : Road
     {
         this.tunnelDoor.SetActiveRecursively(true);
         this.tunnelDoor.transform.parent = parent;
-        this.tunnelDoor.transform.localPosition = new Vector3(0f, 0f, 14.1f);
+        this.tunnelDoor.transform.localPosition = new Vector3(0f, 0f, tunnelBackZpos);
     }
 
     private void hideTunnelBack()
@@ -88,11 +88,11 @@ public class Tunnel : Road
         this.tunnelDoor.SetActiveRecursively(false);
     }
 
-    private void hideOther(GameObject[] objectList, GameObject oj)
+    private void hideOther(GameObject[] objectList, GameObject shownObject)
     {
         for (int i = 0; i < objectList.Length; i++)
         {
-            if (objectList[i] == oj)
+            if (objectList[i] == shownObject)
             {
                 objectList[i].SetActiveRecursively(true);
             }

@@ -20,7 +20,7 @@ public class Tutorial : MonoBehaviour
 
     private const int state_tutotialOver = 5;
 
-    public int currentState = 1;
+    public int currentState = state_steering_1;
 
     public GameObject tutorial_1_steer;
 
@@ -58,7 +58,7 @@ public class Tutorial : MonoBehaviour
         this.btPause = GameController.instance.uiCtrl.uiPlaying.btPause;
         // Hidden for the tutorial and shown again when it ends.
         this.btPause.gameObject.active = false;
-        this.setState(1);
+        this.setState(state_steering_1);
     }
 
     private void Update()
@@ -71,7 +71,7 @@ public class Tutorial : MonoBehaviour
         }
         switch (this.currentState)
         {
-            case 1:
+            case state_steering_1:
                 // Input is ignored while Enter still plays. The flag keeps the exit coroutine from
                 // starting twice.
                 if (!this.tutorial_1_steer.animation.IsPlaying("Tutorial_1_steer_Enter") && !this.hasUserSteer && this.isUserSteer())
@@ -81,10 +81,10 @@ public class Tutorial : MonoBehaviour
                 }
                 if (this.hasPlaySteerExit && !this.tutorial_1_steer.animation.IsPlaying("Tutorial_1_steer_Exit"))
                 {
-                    this.setState(2);
+                    this.setState(state_taping_2);
                 }
                 break;
-            case 2:
+            case state_taping_2:
                 if (!this.tutorial_2_tap.animation.IsPlaying("Tutorial_2_Tap_Enter") && !this.hasTap && this.isUserTap())
                 {
                     this.hasTap = true;
@@ -92,10 +92,10 @@ public class Tutorial : MonoBehaviour
                 }
                 if (this.hasPlayTapExit && !this.tutorial_2_tap.animation.IsPlaying("Tutorial_2_Tap_Exit"))
                 {
-                    this.setState(3);
+                    this.setState(state_score_3);
                 }
                 break;
-            case 3:
+            case state_score_3:
                 // Steps 3 and 4 need no input. Exit follows once Enter has finished.
                 if (!this.hasPlayOverScoreEnter && !this.tutorial_3_score.animation.IsPlaying("Tutorial_3_Score_Enter"))
                 {
@@ -104,10 +104,10 @@ public class Tutorial : MonoBehaviour
                 }
                 if (this.hasPlayScoreExit && !this.tutorial_3_score.animation.IsPlaying("Tutorial_3_Score_Exit"))
                 {
-                    this.setState(4);
+                    this.setState(state_item_4);
                 }
                 break;
-            case 4:
+            case state_item_4:
                 if (!this.hasPlayOverItemEnter && !this.tutorial_4_item.animation.IsPlaying("Tutorial_4_Item_Enter"))
                 {
                     this.hasPlayOverItemEnter = true;
@@ -115,7 +115,7 @@ public class Tutorial : MonoBehaviour
                 }
                 if (this.hasPlayItemExit && !this.tutorial_4_item.animation.IsPlaying("Tutorial_4_Item_Exit"))
                 {
-                    this.setState(5);
+                    this.setState(state_tutotialOver);
                 }
                 break;
         }
@@ -139,19 +139,19 @@ public class Tutorial : MonoBehaviour
         this.currentState = state;
         switch (state)
         {
-            case 1:
+            case state_steering_1:
                 this.tutorial_1_steer.animation.Play("Tutorial_1_steer_Enter");
                 break;
-            case 2:
+            case state_taping_2:
                 this.tutorial_2_tap.animation.Play("Tutorial_2_Tap_Enter");
                 break;
-            case 3:
+            case state_score_3:
                 this.tutorial_3_score.animation.Play("Tutorial_3_Score_Enter");
                 break;
-            case 4:
+            case state_item_4:
                 this.tutorial_4_item.animation.Play("Tutorial_4_Item_Enter");
                 break;
-            case 5:
+            case state_tutotialOver:
                 base.StartCoroutine("tutorialOver");
                 break;
         }
@@ -163,19 +163,19 @@ public class Tutorial : MonoBehaviour
         // The state cannot change during the wait, because advancing needs the exit flag set here.
         switch (this.currentState)
         {
-            case 1:
+            case state_steering_1:
                 this.tutorial_1_steer.animation.Play("Tutorial_1_steer_Exit");
                 this.hasPlaySteerExit = true;
                 break;
-            case 2:
+            case state_taping_2:
                 this.tutorial_2_tap.animation.Play("Tutorial_2_Tap_Exit");
                 this.hasPlayTapExit = true;
                 break;
-            case 3:
+            case state_score_3:
                 this.tutorial_3_score.animation.Play("Tutorial_3_Score_Exit");
                 this.hasPlayScoreExit = true;
                 break;
-            case 4:
+            case state_item_4:
                 this.tutorial_4_item.animation.Play("Tutorial_4_Item_Exit");
                 this.hasPlayItemExit = true;
                 break;
