@@ -60,7 +60,7 @@ public class RoadEx : MonoBehaviour
         float x = this.carCtrl.currentCar.transform.position.x;
         // The car is inside when its z is within half a length of the centre and its x is in
         // laneType's lane.
-        bool flag = z >= base.transform.position.z - 0.5f * this.length && z <= base.transform.position.z + 0.5f * this.length;
-        return flag && Lane.isInLane(this.laneType, x);
+        bool isInLength = z >= base.transform.position.z - 0.5f * this.length && z <= base.transform.position.z + 0.5f * this.length;
+        return isInLength && Lane.isInLane(this.laneType, x);
     }
 }

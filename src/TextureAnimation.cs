@@ -9,20 +9,20 @@ public class TextureAnimation : MonoBehaviour
 
     private void Update()
     {
-        float num = base.renderer.material.mainTextureOffset.y;
-        float num2 = base.renderer.material.mainTextureOffset.x;
-        num += Time.deltaTime * this.offsetSpeed_Y;
-        num2 += Time.deltaTime * this.offsetSpeed_X;
+        float offsetY = base.renderer.material.mainTextureOffset.y;
+        float offsetX = base.renderer.material.mainTextureOffset.x;
+        offsetY += Time.deltaTime * this.offsetSpeed_Y;
+        offsetX += Time.deltaTime * this.offsetSpeed_X;
         // Only values above 1 wrap. A negative speed keeps lowering the offset. Reading
         // renderer.material gives this renderer its own material copy.
-        if (num > 1f)
+        if (offsetY > 1f)
         {
-            num -= 1f;
+            offsetY -= 1f;
         }
-        if (num2 > 1f)
+        if (offsetX > 1f)
         {
-            num2 -= 1f;
+            offsetX -= 1f;
         }
-        base.renderer.material.mainTextureOffset = new Vector2(num2, num);
+        base.renderer.material.mainTextureOffset = new Vector2(offsetX, offsetY);
     }
 }
