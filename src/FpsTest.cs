@@ -29,7 +29,7 @@ public class FpsTest : MonoBehaviour
             if (fps < 20)
             {
                 //保证5帧的时间
-                Invoke("debutBreakDelay", 0.1f);
+                Invoke("debugBreakDelay", 0.1f);
                 Profiler.enabled = true;
                 this.guiText.material.color = Color.red;
             }
@@ -42,9 +42,9 @@ public class FpsTest : MonoBehaviour
                 if (Time.time > 10f)
                 {
                     // Avoids queuing a second break while one is still pending.
-                    if (!this.IsInvoking("debutBreakDelay"))
+                    if (!this.IsInvoking("debugBreakDelay"))
                     {
-                        Invoke("debutBreakDelay", 0.1f);
+                        Invoke("debugBreakDelay", 0.1f);
                     }
                     Profiler.enabled = true;
                 }
@@ -62,7 +62,7 @@ public class FpsTest : MonoBehaviour
         }
     }
 
-    void debutBreakDelay()
+    void debugBreakDelay()
     {
         // Debug.Break pauses the editor player so the slow frame can be inspected.
         Debug.Break();
