@@ -119,7 +119,7 @@ public class GameData
 
     public static void saveData()
     {
-        PreviewLabs.PlayerPrefs1.Flush();
+        PreviewLabs.PlayerPrefs.Flush();
     }
 
     public static void saveAllData()
@@ -132,14 +132,14 @@ public class GameData
         saveOwnedItems(ownedItems);
         saveCurrentCar(currentCar);
         saveCarLocks();
-        PreviewLabs.PlayerPrefs1.Flush();
+        PreviewLabs.PlayerPrefs.Flush();
     }
 
     public static void clearData()
     {
         // DeleteAll also wipes the options, so the in-memory options are written back before the
         // flush. init then reloads defaults for everything else.
-        PreviewLabs.PlayerPrefs1.DeleteAll();
+        PreviewLabs.PlayerPrefs.DeleteAll();
 
         //重新保存所有选项
         saveMusic(isMusicing);
@@ -149,10 +149,10 @@ public class GameData
 
         //设置isFirstInGame
         isFirstStartGame = true;
-        PreviewLabs.PlayerPrefs1.SetInt(FIRST_START_GAME, 1);
+        PreviewLabs.PlayerPrefs.SetInt(FIRST_START_GAME, 1);
 
 
-        PreviewLabs.PlayerPrefs1.Flush();
+        PreviewLabs.PlayerPrefs.Flush();
 
         init();
     }
@@ -161,12 +161,12 @@ public class GameData
     {
         // Writes the default of 1 for each option and flushes before reading them back into
         // memory.
-        PreviewLabs.PlayerPrefs1.SetInt(SOUND_NAME, 1);
-        PreviewLabs.PlayerPrefs1.SetInt(MUSIC_NAME, 1);
-        PreviewLabs.PlayerPrefs1.SetInt(CONTROL_NAME, 1);
-        PreviewLabs.PlayerPrefs1.SetInt(HAND_NAME, 1);
+        PreviewLabs.PlayerPrefs.SetInt(SOUND_NAME, 1);
+        PreviewLabs.PlayerPrefs.SetInt(MUSIC_NAME, 1);
+        PreviewLabs.PlayerPrefs.SetInt(CONTROL_NAME, 1);
+        PreviewLabs.PlayerPrefs.SetInt(HAND_NAME, 1);
 
-        PreviewLabs.PlayerPrefs1.Flush();
+        PreviewLabs.PlayerPrefs.Flush();
 
         readMusic();
         readSound();
@@ -177,13 +177,13 @@ public class GameData
     public static int readVersion()
     {
         // On a fresh install this reads CURRENT_VERSION, not zero.
-        return version = PreviewLabs.PlayerPrefs1.GetInt(VERSION_NAME, GameData.CURRENT_VERSION);
+        return version = PreviewLabs.PlayerPrefs.GetInt(VERSION_NAME, GameData.CURRENT_VERSION);
     }
 
     public static void saveVersion(int newVersion)
     {
         version = newVersion;
-        PreviewLabs.PlayerPrefs1.SetInt(VERSION_NAME, version);
+        PreviewLabs.PlayerPrefs.SetInt(VERSION_NAME, version);
     }
 
     public static float[] readStatistics()
@@ -192,7 +192,7 @@ public class GameData
         {
             // Stored as ints, so saving drops the fraction, e.g. 12.7 is saved and read back as
             // 12.
-            statistics[i] = PreviewLabs.PlayerPrefs1.GetInt(STATISTICS_NAME + i, STATISTICS_DEFAULT_VALUE);
+            statistics[i] = PreviewLabs.PlayerPrefs.GetInt(STATISTICS_NAME + i, STATISTICS_DEFAULT_VALUE);
         }
         return statistics;
     }
@@ -202,7 +202,7 @@ public class GameData
         // An index of 5 or more returns -1 and leaves the array alone. A negative index throws.
         if (index < STATISTICS_TYPE_COUNT)
         {
-            return statistics[index] = PreviewLabs.PlayerPrefs1.GetInt(STATISTICS_NAME + index, STATISTICS_DEFAULT_VALUE);
+            return statistics[index] = PreviewLabs.PlayerPrefs.GetInt(STATISTICS_NAME + index, STATISTICS_DEFAULT_VALUE);
         }
         return STATISTICS_NULL_VALUE;
     }
@@ -217,14 +217,14 @@ public class GameData
     {
         for (int i = 0; i < STATISTICS_TYPE_COUNT; i++)
         {
-            PreviewLabs.PlayerPrefs1.SetInt(STATISTICS_NAME + i, (int)statistics[i]);
+            PreviewLabs.PlayerPrefs.SetInt(STATISTICS_NAME + i, (int)statistics[i]);
         }
         return true;
     }
 
     public static bool saveStatistics(int index)
     {
-        PreviewLabs.PlayerPrefs1.SetInt(STATISTICS_NAME + index, (int)statistics[index]);
+        PreviewLabs.PlayerPrefs.SetInt(STATISTICS_NAME + index, (int)statistics[index]);
         return true;
     }
 
@@ -233,7 +233,7 @@ public class GameData
         for (int i = 0; i < ACHIVEMENT_TYPE_COUNT; i++)
         {
             // Stored as 1 or 0. Any stored value other than 1 reads as false.
-            achivements[i] = PreviewLabs.PlayerPrefs1.GetInt(ACHIVEMENT_NAME + i, ACHIVEMENT_DEFAULT_VALUE) == 1 ? true : false;
+            achivements[i] = PreviewLabs.PlayerPrefs.GetInt(ACHIVEMENT_NAME + i, ACHIVEMENT_DEFAULT_VALUE) == 1 ? true : false;
         }
         return achivements;
     }
@@ -242,7 +242,7 @@ public class GameData
     {
         if (index < ACHIVEMENT_TYPE_COUNT)
         {
-            return achivements[index] = PreviewLabs.PlayerPrefs1.GetInt(ACHIVEMENT_NAME + index, ACHIVEMENT_DEFAULT_VALUE) == 1 ? true : false;
+            return achivements[index] = PreviewLabs.PlayerPrefs.GetInt(ACHIVEMENT_NAME + index, ACHIVEMENT_DEFAULT_VALUE) == 1 ? true : false;
         }
         return ACHIVEMENT_NULL_VALUE;
     }
@@ -257,7 +257,7 @@ public class GameData
     {
         for (int i = 0; i < ACHIVEMENT_TYPE_COUNT; i++)
         {
-            PreviewLabs.PlayerPrefs1.SetInt(ACHIVEMENT_NAME + i, achivements[i] ? 1 : 0);
+            PreviewLabs.PlayerPrefs.SetInt(ACHIVEMENT_NAME + i, achivements[i] ? 1 : 0);
         }
 
         return true;
@@ -267,7 +267,7 @@ public class GameData
     {
         if (index < ACHIVEMENT_TYPE_COUNT)
         {
-            PreviewLabs.PlayerPrefs1.SetInt(ACHIVEMENT_NAME + index, achivements[index] ? 1 : 0);
+            PreviewLabs.PlayerPrefs.SetInt(ACHIVEMENT_NAME + index, achivements[index] ? 1 : 0);
             return true;
         }
         return false;
@@ -277,12 +277,12 @@ public class GameData
     {
         for (int i = 0; i < SCENE_SCORE_COUNT; i++)
         {
-            scores[i] = PreviewLabs.PlayerPrefs1.GetInt(SCENE_SCORE_NAME + i, SCENE_SCORE_DEFUALT_VALUE);
+            scores[i] = PreviewLabs.PlayerPrefs.GetInt(SCENE_SCORE_NAME + i, SCENE_SCORE_DEFUALT_VALUE);
         }
 
         for (int i = 0; i < SCENE_SCORE_COUNT; i++)
         {
-            carsScore[i] = PreviewLabs.PlayerPrefs1.GetInt(SCENE_SCORE_CAR_NAME + i, SCENE_SCORE_CAR_DEFUALT_VALUE);
+            carsScore[i] = PreviewLabs.PlayerPrefs.GetInt(SCENE_SCORE_CAR_NAME + i, SCENE_SCORE_CAR_DEFUALT_VALUE);
         }
 
         return scores;
@@ -401,65 +401,65 @@ public class GameData
     {
         for (int i = 0; i < SCENE_SCORE_COUNT; i++)
         {
-            PreviewLabs.PlayerPrefs1.SetInt(SCENE_SCORE_NAME + i, scores[i]);
+            PreviewLabs.PlayerPrefs.SetInt(SCENE_SCORE_NAME + i, scores[i]);
         }
         for (int i = 0; i < SCENE_SCORE_COUNT; i++)
         {
-            PreviewLabs.PlayerPrefs1.SetInt(SCENE_SCORE_CAR_NAME + i, carsScore[i]);
+            PreviewLabs.PlayerPrefs.SetInt(SCENE_SCORE_CAR_NAME + i, carsScore[i]);
         }
     }
 
     public static bool readSound()
     {
-        return isSounding = (PreviewLabs.PlayerPrefs1.GetInt(SOUND_NAME, SOUND_DEFAULT_VALUE) == 1 ? true : false);
+        return isSounding = (PreviewLabs.PlayerPrefs.GetInt(SOUND_NAME, SOUND_DEFAULT_VALUE) == 1 ? true : false);
     }
 
     public static bool saveSound(bool newSound)
     {
         isSounding = newSound;
-        PreviewLabs.PlayerPrefs1.SetInt(SOUND_NAME, isSounding ? 1 : 0);
+        PreviewLabs.PlayerPrefs.SetInt(SOUND_NAME, isSounding ? 1 : 0);
         return isSounding;
     }
 
     public static bool readMusic()
     {
-        return isMusicing = (PreviewLabs.PlayerPrefs1.GetInt(MUSIC_NAME, MUSIC_DEFAULT_VALUE) == 1 ? true : false);
+        return isMusicing = (PreviewLabs.PlayerPrefs.GetInt(MUSIC_NAME, MUSIC_DEFAULT_VALUE) == 1 ? true : false);
     }
 
     public static bool saveMusic(bool newMusic)
     {
         isMusicing = newMusic;
-        PreviewLabs.PlayerPrefs1.SetInt(MUSIC_NAME, isMusicing ? 1 : 0);
+        PreviewLabs.PlayerPrefs.SetInt(MUSIC_NAME, isMusicing ? 1 : 0);
         return isMusicing;
     }
 
     public static bool readControl()
     {
-        return isControlNovice = (PreviewLabs.PlayerPrefs1.GetInt(CONTROL_NAME, CONTROL_DEFAULT_VALUE) == 1 ? true : false);
+        return isControlNovice = (PreviewLabs.PlayerPrefs.GetInt(CONTROL_NAME, CONTROL_DEFAULT_VALUE) == 1 ? true : false);
     }
 
     public static bool saveControl(bool newControl)
     {
         isControlNovice = newControl;
-        PreviewLabs.PlayerPrefs1.SetInt(CONTROL_NAME, isControlNovice ? 1 : 0);
+        PreviewLabs.PlayerPrefs.SetInt(CONTROL_NAME, isControlNovice ? 1 : 0);
         return isControlNovice;
     }
 
     public static bool readHand()
     {
-        return isRightHand = (PreviewLabs.PlayerPrefs1.GetInt(HAND_NAME, HAND_DEFAULT_VALUE) == 1 ? true : false);
+        return isRightHand = (PreviewLabs.PlayerPrefs.GetInt(HAND_NAME, HAND_DEFAULT_VALUE) == 1 ? true : false);
     }
 
     public static bool saveHand(bool newHand)
     {
         isRightHand = newHand;
-        PreviewLabs.PlayerPrefs1.SetInt(HAND_NAME, isRightHand ? 1 : 0);
+        PreviewLabs.PlayerPrefs.SetInt(HAND_NAME, isRightHand ? 1 : 0);
         return isRightHand;
     }
 
     public static bool readFirstInGame()
     {
-        return isFirstStartGame = (PreviewLabs.PlayerPrefs1.GetInt(FIRST_START_GAME, FIRST_START_GAME_DEFAULT_VALUE) == 1 ? true : false);
+        return isFirstStartGame = (PreviewLabs.PlayerPrefs.GetInt(FIRST_START_GAME, FIRST_START_GAME_DEFAULT_VALUE) == 1 ? true : false);
     }
 
     /// <summary>
@@ -468,19 +468,19 @@ public class GameData
     public static void setFirstInGameToFalse()
     {
         isFirstStartGame = false;
-        PreviewLabs.PlayerPrefs1.SetInt(FIRST_START_GAME, 0);
-        PreviewLabs.PlayerPrefs1.Flush();
+        PreviewLabs.PlayerPrefs.SetInt(FIRST_START_GAME, 0);
+        PreviewLabs.PlayerPrefs.Flush();
     }
 
     public static int readGoldAmounts()
     {
-        return goldAmounts = PreviewLabs.PlayerPrefs1.GetInt(GOLD_AMOUNTS_NAME, GOLD_AMOUNTS_DEFAULT_VALUE);
+        return goldAmounts = PreviewLabs.PlayerPrefs.GetInt(GOLD_AMOUNTS_NAME, GOLD_AMOUNTS_DEFAULT_VALUE);
     }
 
     public static int saveGoldAmounts(int newAmounts)
     {
         goldAmounts = newAmounts;
-        PreviewLabs.PlayerPrefs1.SetInt(GOLD_AMOUNTS_NAME, goldAmounts);
+        PreviewLabs.PlayerPrefs.SetInt(GOLD_AMOUNTS_NAME, goldAmounts);
         return goldAmounts;
     }
 
@@ -489,7 +489,7 @@ public class GameData
     {
         for (int i = 0; i < ITEM_TYPE_COUNT; i++)
         {
-            ownedItems[i] = PreviewLabs.PlayerPrefs1.GetInt(ITEM_NAME + i, ITEM_DEFAULT_VALUE);
+            ownedItems[i] = PreviewLabs.PlayerPrefs.GetInt(ITEM_NAME + i, ITEM_DEFAULT_VALUE);
         }
         return ownedItems;
     }
@@ -501,20 +501,20 @@ public class GameData
         ownedItems = newItems;
         for (int i = 0; i < ITEM_TYPE_COUNT; i++)
         {
-            PreviewLabs.PlayerPrefs1.SetInt(ITEM_NAME + i, ownedItems[i]);
+            PreviewLabs.PlayerPrefs.SetInt(ITEM_NAME + i, ownedItems[i]);
         }
         return ownedItems;
     }
 
     public static int readCurrentCar()
     {
-        return currentCar = PreviewLabs.PlayerPrefs1.GetInt(CURRENT_CAR_NAME, CURRENT_CAR_DEFAULT_VALUE);
+        return currentCar = PreviewLabs.PlayerPrefs.GetInt(CURRENT_CAR_NAME, CURRENT_CAR_DEFAULT_VALUE);
     }
 
     public static int saveCurrentCar(int newCar)
     {
         currentCar = newCar;
-        PreviewLabs.PlayerPrefs1.SetInt(CURRENT_CAR_NAME, currentCar);
+        PreviewLabs.PlayerPrefs.SetInt(CURRENT_CAR_NAME, currentCar);
         return currentCar;
     }
 
@@ -522,7 +522,7 @@ public class GameData
     {
         for (int i = 0; i < CAR_COUNT; i++)
         {
-            carLocks[i] = (PreviewLabs.PlayerPrefs1.GetInt(CAR_LOCK_NAME + i, CAR_LOCK_DEFAULT_VALUE)) == 1 ? true : false;
+            carLocks[i] = (PreviewLabs.PlayerPrefs.GetInt(CAR_LOCK_NAME + i, CAR_LOCK_DEFAULT_VALUE)) == 1 ? true : false;
         }
         return carLocks;
     }
@@ -530,26 +530,26 @@ public class GameData
     public static void unlockCar(int index)
     {
         carLocks[index] = false;
-        PreviewLabs.PlayerPrefs1.SetInt(CAR_LOCK_NAME + index, carLocks[index] ? 1 : 0);
+        PreviewLabs.PlayerPrefs.SetInt(CAR_LOCK_NAME + index, carLocks[index] ? 1 : 0);
     }
 
     public static void saveCarLocks()
     {
         for (int i = 0; i < CAR_COUNT; i++)
         {
-            PreviewLabs.PlayerPrefs1.SetInt(CAR_LOCK_NAME + i, carLocks[i] ? 1 : 0);
+            PreviewLabs.PlayerPrefs.SetInt(CAR_LOCK_NAME + i, carLocks[i] ? 1 : 0);
         }
     }
 
     public static bool readFirsShowFog()
     {
-        return isFirstShowFog = PreviewLabs.PlayerPrefs1.GetInt(FIRST_SHOW_FOG, FIRST_SHOW_FOG_DEFAULT_VALUE) == 1 ? true : false;
+        return isFirstShowFog = PreviewLabs.PlayerPrefs.GetInt(FIRST_SHOW_FOG, FIRST_SHOW_FOG_DEFAULT_VALUE) == 1 ? true : false;
     }
 
     public static void setFirsShowFogToFalse()
     {
         isFirstShowFog = false;
-        PreviewLabs.PlayerPrefs1.SetInt(FIRST_SHOW_FOG, 0);
-        PreviewLabs.PlayerPrefs1.Flush();
+        PreviewLabs.PlayerPrefs.SetInt(FIRST_SHOW_FOG, 0);
+        PreviewLabs.PlayerPrefs.Flush();
     }
 }

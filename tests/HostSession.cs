@@ -18,12 +18,12 @@ public class HostSession : IDisposable
     private Process process;
     private readonly BlockingCollection<string> lines = new BlockingCollection<string>();
 
-    /// <param name="saved">saved data to start with, as PlayerPrefs1 keeps it: "key=value" lines</param>
+    /// <param name="saved">saved data to start with, as PlayerPrefs keeps it: "key=value" lines</param>
     public HostSession(params string[] saved)
     {
         Directory.CreateDirectory(dataDir);
         if (saved.Length > 0)
-            File.WriteAllLines(Path.Combine(dataDir, "PlayerPrefs1.txt"), saved);
+            File.WriteAllLines(Path.Combine(dataDir, "PlayerPrefs.txt"), saved);
     }
 
     /// <summary>A new launch with the same data folder.</summary>

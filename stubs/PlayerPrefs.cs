@@ -1,15 +1,15 @@
-// Replacement for PreviewLabs.PlayerPrefs1: values are staged in memory and reach the file
-// Application.persistentDataPath/PlayerPrefs1.txt (key=value lines) only on Flush; loaded from it on first use.
+// Replacement for PreviewLabs.PlayerPrefs: values are staged in memory and reach the file
+// Application.persistentDataPath/PlayerPrefs.txt (key=value lines) only on Flush; loaded from it on first use.
 using System.Collections.Generic;
 using System.IO;
 
 namespace PreviewLabs
 {
-	public static class PlayerPrefs1
+	public static class PlayerPrefs
 	{
 		static Dictionary<string, int> values;
 
-		static string file { get { return Path.Combine(UnityEngine.Application.persistentDataPath, "PlayerPrefs1.txt"); } }
+		static string file { get { return Path.Combine(UnityEngine.Application.persistentDataPath, "PlayerPrefs.txt"); } }
 
 		static Dictionary<string, int> load()
 		{
