@@ -77,7 +77,7 @@ public class GoldCreater : MonoBehaviour
         {
             GameObject gold = UnityEngine.Object.Instantiate(this.goldPrefab) as GameObject;
             gold.transform.parent = base.transform;
-            gold.transform.position = pos + new Vector3(Mathf.Lerp(startX, endX, (float)i / (goldCount - 1)), 0f, (float)i * goldSpace);
+            gold.transform.position = pos + new Vector3(Mathf.Lerp(startX, endX, (float)i / (goldCount - 1)), 0f, i * goldSpace);
             this.golds.Add(gold);
         }
     }
