@@ -30,7 +30,7 @@ public class UIList : MonoBehaviour
     private float[] velocityQueue = new float[velocityQueueCount];
     private float startVelocityOutScreen;
     private float returnLength;
-    private float returnTimeFlag;
+    private float returnElapsed;
     private float preReturnPos;
 
     private int velocityQueueIndex;
@@ -291,10 +291,10 @@ public class UIList : MonoBehaviour
 
     private bool updateReturn()
     {
-        returnTimeFlag += realDeltaTime;
-        if(returnTimeFlag < returnTimeOutScreen)
+        returnElapsed += realDeltaTime;
+        if(returnElapsed < returnTimeOutScreen)
         {
-            float pos = returnLength / 2f * (Mathf.Sin(returnTimeFlag * Mathf.PI / returnTimeOutScreen - Mathf.PI / 2f) + 1f);
+            float pos = returnLength / 2f * (Mathf.Sin(returnElapsed * Mathf.PI / returnTimeOutScreen - Mathf.PI / 2f) + 1f);
             float deltaY = pos - preReturnPos;
             preReturnPos = pos;
 
@@ -346,7 +346,7 @@ public class UIList : MonoBehaviour
                 {
                     returnLength = bottomScreen - bottomList;
                 }
-                returnTimeFlag = 0f;
+                returnElapsed = 0f;
                 preReturnPos = 0f;
                 break;
         }
