@@ -128,7 +128,7 @@ public class UIList : MonoBehaviour
                         moveAll(offset.y);
 
                         velocityQueue[velocityQueueIndex] = offset.y / realDeltaTime;
-                        velocityQueueIndex = (velocityQueueIndex + 1) % 8;
+                        velocityQueueIndex = (velocityQueueIndex + 1) % velocityQueueCount;
                     }
                     else if(Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled)
                     {
@@ -138,7 +138,7 @@ public class UIList : MonoBehaviour
                             allOfVelocities += velocityQueue[i];
                         }
                         
-                        velocityY = allOfVelocities / 8f;
+                        velocityY = allOfVelocities / velocityQueueCount;
                         
                         for(int i=0;i<velocityQueue.Length;i++)
                         {
@@ -176,7 +176,7 @@ public class UIList : MonoBehaviour
                         moveAll(offset.y);
                         
                         velocityQueue[velocityQueueIndex] = offset.y / realDeltaTime;
-                        velocityQueueIndex = (velocityQueueIndex + 1) % 8;
+                        velocityQueueIndex = (velocityQueueIndex + 1) % velocityQueueCount;
                     }
                     else if(Input.GetMouseButtonUp(0))
                     {
@@ -186,7 +186,7 @@ public class UIList : MonoBehaviour
                             allOfVelocities += velocityQueue[i];
                         }
                         
-                        velocityY = allOfVelocities / 8f;
+                        velocityY = allOfVelocities / velocityQueueCount;
                         
                         for(int i=0;i<velocityQueue.Length;i++)
                         {
