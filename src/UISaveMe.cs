@@ -32,7 +32,7 @@ public class UISaveMe : MonoBehaviour
 	private const float timeMoveIn = 0.5f;
 	private const float timeMoveOut = 0.5f;
 	
-	private float countDownFlag;
+	private float countDownTime;
 	private bool isGameOver;   //标记要保存，还是要结束游戏
 	private bool isUserOperated = false;  //标记是否玩家操作音符
 	
@@ -251,7 +251,7 @@ public class UISaveMe : MonoBehaviour
 		gameObject.SetActiveRecursively(true);
 		countDownHintObject.SetActiveRecursively(false);
 		
-		countDownFlag = timeToHide;
+		countDownTime = timeToHide;
 		isUserOperated = false;
 		
 		// Without this reset, showWindow could return early and leave stale windows and text from
