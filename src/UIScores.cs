@@ -34,7 +34,7 @@ public class UIScores : MonoBehaviour
     {		
 		gameObject.SetActiveRecursively(true);
         
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < GameData.SCENE_SCORE_COUNT; i++)
         {
             scores[i].text = GameData.scores[i].ToString();
 			// A score of 0 marks an empty slot. Otherwise carsScore[i] must index carsName, 0 to
