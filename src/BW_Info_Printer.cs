@@ -65,16 +65,16 @@ public class BW_Info_Printer : BW_Infomations
 	public void OnGUI()
 	{
 		// The buttons sit in a 30-pixel row just above screenPosition.
-		if(GUI.Button(new Rect(screenPosition.x, screenPosition.y - 30, 50, 30), "P"))
+		if(GUI.Button(new Rect(screenPosition.x, screenPosition.y - BW_INFO_COMMON_BUTTON_HEIGHT, BW_INFO_COMMON_BUTTON_WIDTH, BW_INFO_COMMON_BUTTON_HEIGHT), "P"))
 		{
 			pause();
 		}
-		if(GUI.Button(new Rect(screenPosition.x + 50, screenPosition.y - 30, 50, 30), "C"))
+		if(GUI.Button(new Rect(screenPosition.x + 50, screenPosition.y - BW_INFO_COMMON_BUTTON_HEIGHT, BW_INFO_COMMON_BUTTON_WIDTH, BW_INFO_COMMON_BUTTON_HEIGHT), "C"))
 		{
 			clear();
 			show();
 		}
-		if(GUI.Button(new Rect(screenPosition.x + 100, screenPosition.y - 30, 50, 30), "H"))
+		if(GUI.Button(new Rect(screenPosition.x + 100, screenPosition.y - BW_INFO_COMMON_BUTTON_HEIGHT, BW_INFO_COMMON_BUTTON_WIDTH, BW_INFO_COMMON_BUTTON_HEIGHT), "H"))
 		{
 			hide();
 		}
