@@ -33,9 +33,9 @@ public class BW_Info_Screen_Path : MonoBehaviour
 		{
 			return _head == next (_tail);
 		}
-		public int next(int num)
+		public int next(int index)
 		{
-			return (num + 1) % POINTS_COUNT;
+			return (index + 1) % POINTS_COUNT;
 		}
 
 		public void push(Vector2 point)
@@ -62,7 +62,7 @@ public class BW_Info_Screen_Path : MonoBehaviour
 	public bool isInputing = false;
 	public bool isDrawing = false;
 	
-	private Vector3 drawPlaneTopBottom;
+	private Vector3 drawPlaneBottomLeft;
 	private Vector3 drawPlaneRight;
 	private Vector3 drawPlaneUp;
 	private float drawPlaneHeight;
@@ -108,8 +108,8 @@ public class BW_Info_Screen_Path : MonoBehaviour
 		drawPlaneWidth = drawPlaneHeight * Screen.width / Screen.height;
 		// Bottom-left corner of the plane, from the transform at call time. Call again after the
 		// camera moves or the screen resizes.
-		drawPlaneTopBottom = transform.forward * drawPlaneDistance - transform.up * drawPlaneHeight / 2.0f - transform.right * drawPlaneWidth / 2.0f;
-		drawPlaneTopBottom += transform.position;
+		drawPlaneBottomLeft = transform.forward * drawPlaneDistance - transform.up * drawPlaneHeight / 2.0f - transform.right * drawPlaneWidth / 2.0f;
+		drawPlaneBottomLeft += transform.position;
 		
 		drawPlaneRight = transform.right * drawPlaneWidth;
 		drawPlaneUp = transform.up * drawPlaneHeight;
@@ -121,7 +121,7 @@ public class BW_Info_Screen_Path : MonoBehaviour
 		// built from.
 		Vector3 rightPos = drawPlaneRight * (screenPoint.x / Screen.width);
 		Vector3 upPos = drawPlaneUp * (screenPoint.y / Screen.height);
-		return drawPlaneTopBottom + rightPos + upPos;
+		return drawPlaneBottomLeft + rightPos + upPos;
 	}
 	
 	// ####################################
