@@ -120,9 +120,9 @@ public class UIGameOver : MonoBehaviour
         }
         
         int count = 0;
-        for(int i=0;i< UIStore.itmesPrice.Length;i++)
+        for(int i=0;i< UIStore.itemsPrice.Length;i++)
         {
-            if( GameData.goldAmounts >= UIStore.itmesPrice[i] )
+            if( GameData.goldAmounts >= UIStore.itemsPrice[i] )
             {
                 count ++;
             }

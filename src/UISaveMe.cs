@@ -114,14 +114,14 @@ public class UISaveMe : MonoBehaviour
 			isUserOperated = true;
 			// Index 2 of the shop item prices is 2500 coins. With 3000 coins the purchase leaves
 			// 500.
-			if(GameData.goldAmounts >= UIStore.itmesPrice[2])
+			if(GameData.goldAmounts >= UIStore.itemsPrice[2])
 			{
 				isGameOver = false;
 				// Buy one life and use it at once, so the owned count ends where it started.
 				GameController.instance.gameProp.buyProp(GameProp.Type.Life,1);
                 // Coins are saved here right away; the store only saves its coins on hide, pause
                 // or play.
-                GameData.saveGoldAmounts(GameData.goldAmounts-UIStore.itmesPrice[2]);
+                GameData.saveGoldAmounts(GameData.goldAmounts-UIStore.itemsPrice[2]);
 				GameController.instance.gameProp.useProp(GameProp.Type.Life);      				
 				hide();                
 			}

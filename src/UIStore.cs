@@ -83,7 +83,7 @@ public class UIStore : MonoBehaviour
     /// Indexed by item slot. The same index is cast to GameProp.Type when buying, matches
     /// itemsDescribe, and UISaveMe reads index 2 as the life price.
     /// </summary>
-    public static int[] itmesPrice = new int[]{500,1000,2500};
+    public static int[] itemsPrice = new int[]{500,1000,2500};
     
 	/// <summary>
 	/// Per-car stats, indexed by car 0 to 6 like carsPrice, carMeshes and carMaterials.
@@ -408,18 +408,18 @@ public class UIStore : MonoBehaviour
                 if(btItemsBuyList_Select[i].isClick)
                 {
                     btItemsBuyList_Select[i].isClick = false;
-                    if(GameData.goldAmounts >= itmesPrice[i])
+                    if(GameData.goldAmounts >= itemsPrice[i])
                     {
                         // Slot i is both the price index and the GameProp.Type, so the button
                         // order must follow that enum.
                         prop.buyProp((GameProp.Type)i,1);
                         itemsCount_Select[i].text = prop.getPropAmounts((GameProp.Type)i).ToString();
                         
-                        GameData.goldAmounts -= itmesPrice[i];
+                        GameData.goldAmounts -= itemsPrice[i];
                         coinsNum.text = GameData.goldAmounts.ToString();
                         
                         AudioController.playSound(AudioName.Buy);
-                        EventManager.onUseGold(itmesPrice[i]);
+                        EventManager.onUseGold(itemsPrice[i]);
                     }
                     else
                     {
@@ -438,16 +438,16 @@ public class UIStore : MonoBehaviour
                 if(btItemsBuyList_Play[i].isClick)
                 {
                     btItemsBuyList_Play[i].isClick = false;
-                    if(GameData.goldAmounts >= itmesPrice[i])
+                    if(GameData.goldAmounts >= itemsPrice[i])
                     {
                         prop.buyProp((GameProp.Type)i,1);
                         itemsCount_Play[i].text = prop.getPropAmounts((GameProp.Type)i).ToString();
                         
-                        GameData.goldAmounts -= itmesPrice[i];
+                        GameData.goldAmounts -= itemsPrice[i];
                         coinsNum.text = GameData.goldAmounts.ToString();
                         
                         AudioController.playSound(AudioName.Buy);
-                        EventManager.onUseGold(itmesPrice[i]);
+                        EventManager.onUseGold(itemsPrice[i]);
                     }
                     else
                     {
