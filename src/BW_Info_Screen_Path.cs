@@ -115,7 +115,7 @@ public class BW_Info_Screen_Path : MonoBehaviour
 		drawPlaneUp = transform.up * drawPlaneHeight;
 	}
 	
-	public Vector3 screenPointToWorld_CameraNearPlan(Vector2 screenPoint)
+	public Vector3 screenPointToWorld_CameraNearPlane(Vector2 screenPoint)
 	{
 		// Touch positions have their origin at the bottom-left, matching the corner the plane is
 		// built from.
@@ -157,8 +157,8 @@ public class BW_Info_Screen_Path : MonoBehaviour
 		    // GL.LINES takes vertex pairs, one segment per pair of consecutive points. The loop
 		    // stops one short so next(i) is a stored point; a single point draws nothing.
 		    for (int i = screenPoints.head; screenPoints.next(i)!=screenPoints.tail; i = screenPoints.next(i)) {
-				GL.Vertex(screenPointToWorld_CameraNearPlan(screenPoints.points[i]));
-				GL.Vertex(screenPointToWorld_CameraNearPlan(screenPoints.points[screenPoints.next (i)]));
+				GL.Vertex(screenPointToWorld_CameraNearPlane(screenPoints.points[i]));
+				GL.Vertex(screenPointToWorld_CameraNearPlane(screenPoints.points[screenPoints.next (i)]));
 		    }
 		    
 		    GL.End();

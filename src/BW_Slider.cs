@@ -6,7 +6,7 @@ public class BW_Slider
 	/// The layout type is a bool: false is horizontal and true is vertical.
 	/// </summary>
 	public static bool GUI_TYPE_HORIZONTAL = false;
-	public static bool GUI_TYPE_VETICAL = true;
+	public static bool GUI_TYPE_VERTICAL = true;
 	public static float GUI_HEIGHT = 20.0f;
 	public static float GUI_TITLE_WIDTH = 40.0f;
 	public static float GUI_TEXT_WIDTH = 60.0f;
@@ -59,7 +59,7 @@ public class BW_Slider
 	public void resetPos()
 	{
 		float maxLength;
-		if(type == GUI_TYPE_VETICAL)
+		if(type == GUI_TYPE_VERTICAL)
 			maxLength = Screen.height - position.y;
 		else
 			maxLength = Screen.width - position.x;

@@ -219,7 +219,7 @@ public class UIList : MonoBehaviour
                 }
                 break;
             case ListState.OutScreen_SlowVelocity:
-                if(slowVeloctiyOutScreen())
+                if(slowVelocityOutScreen())
                 {
                     setState(ListState.OutScreen_Return);
                 }
@@ -270,7 +270,7 @@ public class UIList : MonoBehaviour
         moveAll(deltaY);
     }
 
-    private bool slowVeloctiyOutScreen()
+    private bool slowVelocityOutScreen()
     {
         bool ret;
         if(Mathf.Abs(velocityY) > 0.01f && velocityY * velocitySign > 0f)
