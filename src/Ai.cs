@@ -33,9 +33,9 @@ public class Ai : MonoBehaviour
 	public float steeringVariable;
 	private Vector3 originPos;
 	private float oneLightTime;
-	private float lightTimeFlag;
+	private float lightToggleTimeLeft;
 	private float timeWait;
-	private float timeWaitFlag;
+	private float waitTimeLeft;
 	private bool isWaitOver;
 	private Renderer tailLight_L;
 	private Renderer tailLight_R;
@@ -107,8 +107,8 @@ public class Ai : MonoBehaviour
 		// Example: timeWait 1 makes 2 s in total, so at level 1 each of the 7 toggles lasts about
 		// 0.29 s.
 		oneLightTime = timeUpdateFirstMove/lightCountList[i];
-		lightTimeFlag = 0.0f;
-		timeWaitFlag = timeWait;
+		lightToggleTimeLeft = 0.0f;
+		waitTimeLeft = timeWait;
 		isWaitOver = false;
 		// On two lanes a target lane is assigned here, and Update never starts a steer.
 		if(AiCreator.isTwoLanes)
@@ -177,10 +177,10 @@ public class Ai : MonoBehaviour
 		else if(aiState == State_Steering)
 		{
 			// Starts at 0, so the first lamp toggle is immediate.
-			lightTimeFlag -= Time.deltaTime;//waitLight
-			if(lightTimeFlag < 0)
+			lightToggleTimeLeft -= Time.deltaTime;//waitLight
+			if(lightToggleTimeLeft < 0)
 			{
-				lightTimeFlag = oneLightTime;
+				lightToggleTimeLeft = oneLightTime;
 				if(steeringType == SteeringType.Left)
 				{
 					if(tailLight_L != null)
@@ -194,8 +194,8 @@ public class Ai : MonoBehaviour
 				}
 			}
 			// The lane-change animation starts only after timeWait seconds of signalling.
-			timeWaitFlag -= Time.deltaTime;//waitLight
-			if(timeWaitFlag < 0 && !isWaitOver)
+			waitTimeLeft -= Time.deltaTime;//waitLight
+			if(waitTimeLeft < 0 && !isWaitOver)
 			{
 				isWaitOver = true;
 				switch(steeringType)
@@ -221,8 +221,8 @@ public class Ai : MonoBehaviour
 				steeringType = SteeringType.Null;
 				steeringVariable = 0.0f;
 				isWaitOver = false;
-				lightTimeFlag = 0.0f;
-				timeWaitFlag = timeWait;
+				lightToggleTimeLeft = 0.0f;
+				waitTimeLeft = timeWait;
 				setState(State_Normal);
 			}
 		}
