@@ -92,9 +92,9 @@ public class Ai : MonoBehaviour
 		if(tailLight_L) tailLight_L.enabled = false;
 		if(tailLight_R) tailLight_R.enabled = false;
 		// Level 1 gives index 0 and level 5 or more gives 4. countLevel must be at least 1.
-		int i = RoadController.countLevel >= distanceRangForSteeringTimeList.Length ? distanceRangForSteeringTimeList.Length-1 : RoadController.countLevel-1;
+		int levelIndex = RoadController.countLevel >= distanceRangForSteeringTimeList.Length ? distanceRangForSteeringTimeList.Length-1 : RoadController.countLevel-1;
 		//根据道路等级选择AI车变道最小最远距离
-		distanceFromCarForSteering = Random.Range(distanceRangForSteeringTimeList[i].first,distanceRangForSteeringTimeList[i].second);
+		distanceFromCarForSteering = Random.Range(distanceRangForSteeringTimeList[levelIndex].first,distanceRangForSteeringTimeList[levelIndex].second);
 		//(距离-变道距离) / （本车速度-对面车辆速度） = 何时碰撞（秒）
 		float t = (distanceFromCarForSteering - aiLength*0.5f)/(CarController.carSpeed - aiSpeed);
 		timeWait = t - 1.0f;
@@ -106,7 +106,7 @@ public class Ai : MonoBehaviour
 		float timeUpdateFirstMove = timeWait+1.0f;//第一次变道总时间
 		// Example: timeWait 1 makes 2 s in total, so at level 1 each of the 7 toggles lasts about
 		// 0.29 s.
-		oneLightTime = timeUpdateFirstMove/lightCountList[i];
+		oneLightTime = timeUpdateFirstMove/lightCountList[levelIndex];
 		lightToggleTimeLeft = 0.0f;
 		waitTimeLeft = timeWait;
 		isWaitOver = false;
@@ -260,7 +260,7 @@ public class Ai : MonoBehaviour
 		//update
 		float minSpeed = maxSpeed;
 		Ai otherAi;
-		Ai aiChangeLane = null;
+		Ai slowestAiAhead = null;
 		for(int i=0;i<aiCtrl.createdAis.Count;i++)
 		{
 			otherAi = aiCtrl.createdAis[i];
@@ -271,7 +271,7 @@ public class Ai : MonoBehaviour
 					if(!isSafeFront(otherAi) && minSpeed > otherAi.aiSpeed)
 					{
 						minSpeed = otherAi.aiSpeed;
-						aiChangeLane = otherAi;
+						slowestAiAhead = otherAi;
 					}
 				}
 			}
@@ -281,7 +281,7 @@ public class Ai : MonoBehaviour
 			if(aiSpeed > minSpeed)
 			{
 				// Brakes to that car's speed over half the current gap.
-				slowToSpeed(minSpeed,getSpaceDistance(this,aiChangeLane)*0.5f);
+				slowToSpeed(minSpeed,getSpaceDistance(this,slowestAiAhead)*0.5f);
 			}
 		}
 	}
