@@ -152,7 +152,7 @@ public class AiController : MonoBehaviour {
                     if (isEnough)
                         break;
 
-                    if (checkAiIsInLane(createdAis[j], 1) && !isInAcrossDistance(_0Ai, createdAis[j]) && !createdAis[j].hasForceSlow)
+                    if (checkAiIsInLane(createdAis[j], 1) && !isBeyondAcrossDistance(_0Ai, createdAis[j]) && !createdAis[j].hasForceSlow)
                         _1Ai = createdAis[j];
                     else
                         _1Ai = null;
@@ -162,7 +162,7 @@ public class AiController : MonoBehaviour {
                         //traversal the third ai
                         for (int k = 0; k < createdAis.Count; k++)
                         {
-                            if (checkAiIsInLane(createdAis[k],2) && !isInAcrossDistance(_1Ai,createdAis[k]) && !createdAis[k].hasForceSlow)
+                            if (checkAiIsInLane(createdAis[k],2) && !isBeyondAcrossDistance(_1Ai,createdAis[k]) && !createdAis[k].hasForceSlow)
                             {
                                 _2Ai = createdAis[k];
                                 //select a force slower
@@ -201,7 +201,7 @@ public class AiController : MonoBehaviour {
     /// True when the gap between facing bumpers is more than 10; e.g. z 50 and 35 with length 4
     /// each gives 48 - 37 = 11.
     /// </summary>
-    bool isInAcrossDistance(Ai ai1, Ai ai2)
+    bool isBeyondAcrossDistance(Ai ai1, Ai ai2)
     {
         float distance = 10;
         //the ai1 is foward
