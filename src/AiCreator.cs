@@ -48,7 +48,7 @@ public class AiCreator
     /// <summary>
     /// Distance the player still has to gain on the last wave before the next one spawns.
     /// </summary>
-    private float aiRunFlag;
+    private float distanceToNextWave;
     //create distance range of each diffculty
     private Pair[] createDistanceRanges;
 
@@ -78,7 +78,7 @@ public class AiCreator
     public static bool isTwoLanes;
 
     //create the new ai as soon as possible
-    float timeFlag;
+    float timeToNextWave;
     #region create parameters
     private Ai tmpCar;
 
@@ -108,13 +108,13 @@ public class AiCreator
 
         // AiController.Start calls reset right after this, which sets the value back to 0, so the
         // first wave spawns on the first Play update.
-        aiRunFlag = getCreateDistance();
+        distanceToNextWave = getCreateDistance();
 
     }
 
     public void reset()
     {
-        aiRunFlag = 0;
+        distanceToNextWave = 0;
         lastAiSpeed = 0;
         diffcultyIndex = 0;
         // The lane limit is static and outlives a scene load, where RoadEx.hide on the new scene's
@@ -134,16 +134,16 @@ public class AiCreator
     {
         // Closing distance this frame; e.g. player 40 against a wave at 35 over 0.02 s takes 0.1
         // off. When the player is slower the value grows, and only the timer spawns.
-        aiRunFlag -= (CarController.carSpeed - lastAiSpeed) * MySmoothDeltaTime.deltaTime;
+        distanceToNextWave -= (CarController.carSpeed - lastAiSpeed) * MySmoothDeltaTime.deltaTime;
 
-        timeFlag -= Time.deltaTime;
+        timeToNextWave -= Time.deltaTime;
         //first to create the ai
-        if (aiRunFlag < 0 || timeFlag < 0)
+        if (distanceToNextWave < 0 || timeToNextWave < 0)
         {
-            aiRunFlag = getCreateDistance();
+            distanceToNextWave = getCreateDistance();
             // A wave is forced at least every 7 seconds, even if the player never closes the
             // distance.
-            timeFlag = 7;
+            timeToNextWave = 7;
             Ai[] ret = null;
             // With a limited lane only single cars spawn, and those avoid that lane.
             if(limitLane == -1)
