@@ -97,7 +97,7 @@ public class AiCreator
         templateAis = _templateAis;
 
 
-        createDistanceRanges = new Pair[7];
+        createDistanceRanges = new Pair[diffcultyCount];
         createDistanceRanges[0] = new Pair(60,90);
         createDistanceRanges[1] = new Pair(50,80);
         createDistanceRanges[2] = new Pair(45,75);
@@ -143,7 +143,7 @@ public class AiCreator
             distanceToNextWave = getCreateDistance();
             // A wave is forced at least every 7 seconds, even if the player never closes the
             // distance.
-            timeToNextWave = 7;
+            timeToNextWave = maxTimeToCreate;
             Ai[] ret = null;
             // With a limited lane only single cars spawn, and those avoid that lane.
             if(limitLane == -1)
