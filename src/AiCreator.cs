@@ -69,8 +69,8 @@ public class AiCreator
     /// A roll of 0..99 below the One value spawns a single car, below the Two value a pair, and
     /// otherwise a triple. Level 0 gives 90% single and 10% pair; level 3 gives 60%, 30% and 10%.
     /// </summary>
-    private int[] createAmountsFlag_One = { 90, 75, 60, 60, 50, 50, 50 };
-    private int[] createAmountsFlag_Two = { 100, 100, 100, 90, 80, 75, 75};
+    private int[] createAmountsThreshold_One = { 90, 75, 60, 60, 50, 50, 50 };
+    private int[] createAmountsThreshold_Two = { 100, 100, 100, 90, 80, 75, 75};
 
     /// <summary>
     /// When set, single cars never steer; pairs and triples still can.
@@ -148,12 +148,12 @@ public class AiCreator
             // With a limited lane only single cars spawn, and those avoid that lane.
             if(limitLane == -1)
             {
-                int _createProbability = UnityEngine.Random.Range(0, 100);
-                if(_createProbability < getCreatFlag_One())
+                int createRoll = UnityEngine.Random.Range(0, 100);
+                if(createRoll < getCreateThreshold_One())
                 {
                     ret = createOne();
                 }
-                else if(_createProbability < getCreatFlag_Two())
+                else if(createRoll < getCreateThreshold_Two())
                 {
                     // A pair never follows a pair and a triple never follows a triple; the repeat
                     // becomes a single.
@@ -517,14 +517,14 @@ public class AiCreator
         return UnityEngine.Random.Range(createDistanceRanges[diffcultyIndex].first, createDistanceRanges[diffcultyIndex].second);
     }
 
-    private int getCreatFlag_One()
+    private int getCreateThreshold_One()
     {
-        return createAmountsFlag_One[diffcultyIndex];
+        return createAmountsThreshold_One[diffcultyIndex];
     }
 
-    private int getCreatFlag_Two()
+    private int getCreateThreshold_Two()
     {
-        return createAmountsFlag_Two[diffcultyIndex];
+        return createAmountsThreshold_Two[diffcultyIndex];
     }
 
     //@return: getSpeed 
