@@ -269,10 +269,10 @@ public class AiMap{
         List<Pair> pairStorage = new List<Pair>();
 
         //init
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < column; i++)
         {
             // A second value of 3, equal to row, marks a row not yet used.
-            pairStorage.Add(new Pair(i, 3));
+            pairStorage.Add(new Pair(i, row));
         }
 
         //create randpm indexs
