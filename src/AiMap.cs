@@ -192,7 +192,7 @@ public class AiMap{
             return false;
 
         //set flag
-        int orginY = index.second;
+        int originLane = index.second;
         // For Null or Intelligence the target is the car's own slot, so the call succeeds only if
         // that slot is unflagged.
         if (steeringType == Ai.SteeringType.Left)
@@ -214,7 +214,7 @@ public class AiMap{
         //allow to steer,and refresh the state of roadMap
         mapFlag[index.first, index.second] = true;
         // On success the flag moves from the old lane to the new one.
-        mapFlag[index.first, orginY] = false;
+        mapFlag[index.first, originLane] = false;
 
 
         return true;
