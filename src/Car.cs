@@ -260,11 +260,11 @@ public class Car : MonoBehaviour
 				}
 				// Example: samples 32, 32, 32, 0 (g.y = 0.5 three times) sum to 96. Integer
 				// division gives 24, which is 0.375, a yaw of -7.5 degrees.
-				int temp = (int)(g.y * sectionOfGravity);
+				int gravitySample = (int)(g.y * sectionOfGravity);
 				// Running sum: add the new sample and drop the one about to be overwritten,
 				// instead of summing all four again.
-				int allOfGravities = preAllOfGravities + temp - gravityQueue [gravityQueueIndex];
-				gravityQueue [gravityQueueIndex] = temp;
+				int allOfGravities = preAllOfGravities + gravitySample - gravityQueue [gravityQueueIndex];
+				gravityQueue [gravityQueueIndex] = gravitySample;
 				gravityQueueIndex = (gravityQueueIndex + 1) % gravityQueueCount;
 				preAllOfGravities = allOfGravities;
 				int averageGravity = allOfGravities / gravityQueueCount;
