@@ -5,22 +5,22 @@ public class CarFire : MonoBehaviour
 		public Texture [] textures;
 		public int textureIndex;
 		public float changeTime = 0.05f;
-		private float timeRunFlag = 0f;
+		private float timeToNextFrame = 0f;
 
 		void Start ()
 		{
-				timeRunFlag = changeTime;
+				timeToNextFrame = changeTime;
 		}
 
 		void Update ()
 		{
 				// The frame advances once the timer goes below zero, roughly every changeTime plus
 				// one frame.
-				if (timeRunFlag < 0) {
+				if (timeToNextFrame < 0) {
 						changeTexture ();
-						timeRunFlag = changeTime;
+						timeToNextFrame = changeTime;
 				} else {
-						timeRunFlag -= Time.deltaTime;
+						timeToNextFrame -= Time.deltaTime;
 				}
 		}
 
