@@ -21,7 +21,7 @@ public class Fog : MonoBehaviour
 		/// </summary>
 		private int fogState = State_Hided;
 
-		private float timeFlag;
+		private float timeLeftToLive;
 
 		public GameObject driveFogHintTemplate;
 		public GameObject driveFogHintTemplate_LeftHand;
@@ -58,10 +58,10 @@ public class Fog : MonoBehaviour
 						}
 						// The 15 second lifetime only counts down in Showed, so it starts after
 						// the fade-in has finished.
-						if (timeFlag < 0) {
+						if (timeLeftToLive < 0) {
 								hide (false);
 						} else {
-								timeFlag -= Time.deltaTime;
+								timeLeftToLive -= Time.deltaTime;
 						}
 				}
 		}
@@ -84,7 +84,7 @@ public class Fog : MonoBehaviour
 		public void show ()
 		{
 				gameObject.SetActiveRecursively (true);
-				timeFlag = timeToLive;
+				timeLeftToLive = timeToLive;
 				setState (State_Showing);
 
 				// The hint appears only while the first-fog flag is set, and handedness picks the
