@@ -4,7 +4,7 @@
 class MySmoothDeltaTime
 {
     private const int timeQueueCount = 16;
-    private static float[] timeQueue = new float[16];
+    private static float[] timeQueue = new float[timeQueueCount];
     private const float timeQueueCount_Reciprocal = 1.0f / timeQueueCount;
     public static float deltaTime;
     private static int timeQueueIndex;
