@@ -8,28 +8,28 @@ public class StatisticsSystem
 {
     public static void onDistanceUpdate(float deltaDistance)
     {
-        GameData.statistics[0] += deltaDistance;
+        GameData.statistics[(int)STATISTICS_TYPE.DRIVING_DISTANCE] += deltaDistance;
     }
 
     public static void onPlayTimeUpdate(float deltaTime)
     {
-        GameData.statistics[1] += deltaTime;
+        GameData.statistics[(int)STATISTICS_TYPE.PLAYING_TIME] += deltaTime;
     }
 
     public static void onUseItem(GameProp.Type itemType)
     {
         if (itemType == GameProp.Type.Hide)
         {
-            GameData.statistics[2] += 1f;
+            GameData.statistics[(int)STATISTICS_TYPE.USE_SHIELD] += 1f;
         }
         else if (itemType == GameProp.Type.SlowDown)
         {
-            GameData.statistics[3] += 1f;
+            GameData.statistics[(int)STATISTICS_TYPE.USE_FOGLAMP] += 1f;
         }
     }
 
     public static void onUseGold(int count)
     {
-        GameData.statistics[4] += (float)count;
+        GameData.statistics[(int)STATISTICS_TYPE.USE_GOLD] += count;
     }
 }
