@@ -49,7 +49,7 @@ public class Ai : MonoBehaviour
 	/// <summary>
 	/// Indexed by road level minus one; level 5 and above share the last row.
 	/// </summary>
-	private static Pairf[] distanceRangForSteeringTimeList = new Pairf[]{
+	private static Pairf[] steeringDistanceRanges = new Pairf[]{
 		//所在关卡	distance[from,to]
 		new Pairf(20,40),//1
 		new Pairf(30,45),//2
@@ -92,9 +92,9 @@ public class Ai : MonoBehaviour
 		if(tailLight_L) tailLight_L.enabled = false;
 		if(tailLight_R) tailLight_R.enabled = false;
 		// Level 1 gives index 0 and level 5 or more gives 4. countLevel must be at least 1.
-		int levelIndex = RoadController.countLevel >= distanceRangForSteeringTimeList.Length ? distanceRangForSteeringTimeList.Length-1 : RoadController.countLevel-1;
+		int levelIndex = RoadController.countLevel >= steeringDistanceRanges.Length ? steeringDistanceRanges.Length-1 : RoadController.countLevel-1;
 		//根据道路等级选择AI车变道最小最远距离
-		distanceFromCarForSteering = Random.Range(distanceRangForSteeringTimeList[levelIndex].first,distanceRangForSteeringTimeList[levelIndex].second);
+		distanceFromCarForSteering = Random.Range(steeringDistanceRanges[levelIndex].first,steeringDistanceRanges[levelIndex].second);
 		//(距离-变道距离) / （本车速度-对面车辆速度） = 何时碰撞（秒）
 		float t = (distanceFromCarForSteering - aiLength*0.5f)/(CarController.carSpeed - aiSpeed);
 		timeWait = t - 1.0f;
