@@ -233,7 +233,7 @@ public class Ai : MonoBehaviour
 		// Recycled when more than 10 plus its own length behind, or more than 80 ahead.
 		if(transform.position.z < -10-this.renderer.bounds.size.z || transform.position.z > 80)
 		{
-			destory();
+			destroy();
 		}
 		if(transform.position.z < car.transform.position.z && !isPassCar && GameState.state == GameState.State.Play)
 		{
@@ -481,7 +481,7 @@ public class Ai : MonoBehaviour
 		}
 	}
 	
-	public void destory()
+	public void destroy()
 	{
 		// Taken off the active list before it returns to storage, so no other car checks against
 		// it after recycling.

@@ -300,7 +300,7 @@ public class AiController : MonoBehaviour {
     private void destroyBonus(GameObject oj)
     {
         oj.SetActive(false);
-        // Parked under the storage object so destoryAllAis no longer meets it as a child of this
+        // Parked under the storage object so destroyAllAis no longer meets it as a child of this
         // controller.
         oj.transform.parent = passCarBonusStorageOject.transform;
         putBackPassCarBonus(oj);
@@ -317,7 +317,7 @@ public class AiController : MonoBehaviour {
             oj = Instantiate(passCarBonusTemplate[laneType]) as GameObject;
         }
 
-        // It is parented to this controller below, so destoryAllAis sweeps it up if a reset comes
+        // It is parented to this controller below, so destroyAllAis sweeps it up if a reset comes
         // before it finishes.
         oj.SetActive(true);
         //add to queue
@@ -358,8 +358,8 @@ public class AiController : MonoBehaviour {
         aiCreator.onSwitchRoad();
     }
 
-    //destory All Ais in the world
-    void destoryAllAis()
+    //destroy All Ais in the world
+    void destroyAllAis()
     {
         // Children are copied first because destroyBonus re-parents them, which would shift
         // indices during the loop.
@@ -375,7 +375,7 @@ public class AiController : MonoBehaviour {
             Ai ai = oj.GetComponent<Ai>();
             if (ai != null)
             {
-                ai.destory();
+                ai.destroy();
             }
             else
             {
@@ -391,7 +391,7 @@ public class AiController : MonoBehaviour {
 
     public void reset()
     {
-        destoryAllAis();
+        destroyAllAis();
         aiCreator.reset();
     }
 
@@ -403,7 +403,7 @@ public class AiController : MonoBehaviour {
         {
             if (createdAis[i].transform.position.z > 42 + createdAis[i].aiLength)
             {
-                createdAis[i].destory();
+                createdAis[i].destroy();
             }
         }
     }
@@ -485,7 +485,7 @@ public class AiController : MonoBehaviour {
 
     public void onRecoverEnter()
     {
-        destoryAllAis();
+        destroyAllAis();
     }
 
     public void onOverEnter()

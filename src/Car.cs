@@ -281,9 +281,9 @@ public class Car : MonoBehaviour
 				}
 		}
 
-		public void slowDown (bool isBrike)
+		public void slowDown (bool isBrake)
 		{
-				if (isBrike) {
+				if (isBrake) {
 						setCarState (State_Brake);
 				} else {
 						setCarState (State_SlowDown);

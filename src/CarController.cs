@@ -15,7 +15,7 @@ public class CarController : MonoBehaviour
 		/// </summary>
 		public static float carSpeed;
 		private bool isSpeedUp;
-		private bool isBrike;
+		private bool isBrake;
 		private bool isTimeToShift;
 		private bool hasHide;
 		private bool isTutorialRecoverOver = false;
@@ -84,7 +84,7 @@ public class CarController : MonoBehaviour
 						if (isSpeedUp) {
 								currentCar.speedUp ();
 						} else {
-								currentCar.slowDown (isBrike);
+								currentCar.slowDown (isBrake);
 						}
 				}
 		
@@ -184,7 +184,7 @@ public class CarController : MonoBehaviour
 		public void onPlayEnter ()
 		{
 				isSpeedUp = false;
-				isBrike = false;
+				isBrake = false;
 				isTimeToShift = false;
 		}
 	
