@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>Job 13: the achievements list (earned from play and shop events: RunEndTests, RulesTests).</summary>
+/// <summary>The achievements list (earned from play and shop events: RunEndTests, RulesTests).</summary>
 public class AchievementsTests
 {
     [Fact]

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Job 7: driving, and the road's rules (issue 4): coins, magnet, road blocks, a zone's lane limit.</summary>
+/// <summary>Driving, and the road's rules: coins, magnet, road blocks, a zone's lane limit.</summary>
 public class RoadTests
 {
     [Fact]
@@ -169,7 +169,7 @@ public class RoadTests
     }
 }
 
-/// <summary>Job 7 and the fog lamp of job 8 along one long run (seed 30) from level 1 to 5, a finger
+/// <summary>Driving and the fog lamp along one long run (seed 30) from level 1 to 5, a finger
 /// held, the car shielded from traffic: it drives into each speed zone's lane and uses its one fog
 /// lamp once the fog is thick.</summary>
 public class LongRunTests : IClassFixture<LongRunTests.Run>

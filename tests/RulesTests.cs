@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Rules the jobs rest on, run in this process on the game's own classes (the props, the
+/// Rules the game rests on, run in this process on the game's own classes (the props, the
 /// statistics and achievements they feed, the road order). One class: its tests run one at a time.
 /// </summary>
 public class RulesTests

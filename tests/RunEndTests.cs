@@ -3,8 +3,8 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// Jobs 9, 10, 12, 13 and 14 and the rule tests of issue 5: the count-in and the HUD, pause,
-/// crash and game over, save-me, the score table, achievements with their hint, data kept.
+/// The count-in and the HUD, pause, crash and game over, save-me, the score table, achievements
+/// with their hint, data kept.
 /// </summary>
 public class RunEndTests
 {

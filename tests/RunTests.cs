@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Jobs 6 and 8: a run with its tutorial and Ready-Go, the shield; the props' and sounds' rules (issue 3).</summary>
+/// <summary>A run with its tutorial and Ready-Go, the shield; the props' and sounds' rules.</summary>
 public class RunTests
 {
     [Fact]

@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>Jobs 3, 4 and 5: the car shop, the item shop and the more-coins window.</summary>
+/// <summary>The car shop, the item shop and the more-coins window.</summary>
 public class ShopTests
 {
     [Fact]

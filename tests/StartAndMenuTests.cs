@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-/// <summary>Jobs 1, 2, 11, 14 and 15: the start, the main menu, the options, data kept, the debug overlay.</summary>
+/// <summary>The start, the main menu, the options, data kept, the debug overlay.</summary>
 public class StartAndMenuTests
 {
     static readonly string[] mainMenu = { "btPlay", "btStore", "btOptions", "btScores", "btAchievements", "btRate", "btMoreGames" };
